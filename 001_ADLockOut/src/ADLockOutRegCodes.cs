@@ -1,0 +1,1118 @@
+using SystemLibrary;
+using System.Windows.Forms;
+using ADLibrary;
+
+namespace ADLockOut
+{
+    /// <summary>
+    /// Supplies this product's list of accepted registration codes to the shared
+    /// ProductRegisterCodes base, which holds them in m_productGuids. The class declares no other
+    /// members, so everything it contributes happens in the constructor.
+    /// </summary>
+    class ADLockOutRegCodes : ProductRegisterCodes
+    {
+        /// <summary>
+        /// Fills m_productGuids when the object is built, so the codes are in place before anything
+        /// reads the collection. Nothing else is done here, and the constructor takes no input.
+        /// </summary>
+        public ADLockOutRegCodes()
+        {
+            // Each call stores one encoded code string with the value 1, the licence count for
+            // that code. The strings are opaque here and must be copied exactly, since one changed
+            // character makes a different code. Every entry in this file uses the same count of 1.
+            m_productGuids.Add("L5+0UR1R0+7hyDkBRLagUK7PASMBbpvQiXADXXbpexH3WnoU8oNaXEV6bAH1mzKq", 1);
+            m_productGuids.Add("fMn+pZq0KIzFZjKYdfUleMzQcz8szFAIDfPGJUmUD8NLlSDc0GePhXxKgDHgxo5b", 1);
+            m_productGuids.Add("cPVTHSscXLAn+J3CXMmedyNdkoQ5x1vFYvbxcpc9/xnvQpL8XMN+1aWNxpVrElBV", 1);
+            m_productGuids.Add("Cus2+/HsF5oHa8kWwkyO013b/rzbo5OKcRAW+m+YhFiluUB/iJ3UVxOBy7AaRMmw", 1);
+            m_productGuids.Add("bwCoiiy8jDBsl3pedfE/CdNnBzNuz0tZuYoBX2wr0FJHmKKqN11q7U92zdOLrZ+q", 1);
+            m_productGuids.Add("ircZcqR35tGcCM51WiKmb/c/yVt08gmUtpstN05pd+HTnDrRghiIqerLug5nBIXx", 1);
+            m_productGuids.Add("aqlcuGrPTh5EjyvipXYF6+N3ji9hsJTO+0Bm69900wEWaw62Yr5IfPIMsA5I8WpP", 1);
+            m_productGuids.Add("HB6O0AMIFjjj5od5+huNiUMsAhXNV2o7eg7BXQLEX9OvpqUS6Ra7wfXggrJii7PR", 1);
+            m_productGuids.Add("Xg4V17XplwfXrcmUcr8DHv8Pgwi6FTOjax4MVyAdLVGvJQADfyZugWoLMCRcJeYZ", 1);
+            m_productGuids.Add("LTTSQh3Lodn4gpVLESejgplFkNhi1llQoW1Y/TFRHcYB1XnvJ/L2cMguYzz9sDvd", 1);
+            m_productGuids.Add("PqoSs7sIZN/DvdL9TZachytdK9+DnE5jl3Ke9z5wIeV2teWELe7g2o9bfE8stvIV", 1);
+            m_productGuids.Add("g/laLKm80Io92qNVh4Vug/+9ughVyqTCRd5KC0dBvGyE5v5O+f5oVNvyoH1JZq+F", 1);
+            m_productGuids.Add("JI5L9RjBDJdcfiOALc5FSZyuhIn9PbSKeu4d799QowBVfIm29gDT2vcGwLYVZceT", 1);
+            m_productGuids.Add("5p4C2/bGpFPxor5ZUGTGGhdoExYXQxnfyHfdH6XzOK3bz4CVUKDRfHQ/KTD9Vcmp", 1);
+            m_productGuids.Add("ChhCo0wONYiGKVm/TvHiX3XsTVQyYM8kWu85eH8qsUQoaXpgYPF63BfCOJjHERwr", 1);
+            m_productGuids.Add("5jlHBQzligxUTP6w5/ZsHm7EAZVa+VgAyw6xuxOHvIO3VDRiK/0G4xtt1A+2nr2N", 1);
+            m_productGuids.Add("y46qV06PxjOBZszJiIVFIBat22IhA5vS2wGEKCyniquQ7cFNyfIAoHlIFD0IuIeY", 1);
+            m_productGuids.Add("iNJFdy+eylQIYHr4JENjoC54ucLa8EbdVbTWGkHS3y5rSk4aJI7MQfqPfLA0JkXD", 1);
+            m_productGuids.Add("4GBlCo5oopOw+u3J4BBs6CjVZp8+VKC2a7nj2KtNiX+Q9H41db7+eQ225YK+DGk0", 1);
+            m_productGuids.Add("zVpG1qldk6mS9dlPQdFmwqX3oqqVdQjXwQFsRCcVjoX/EeKAk/dbhUfgpoaGN5Nt", 1);
+            m_productGuids.Add("RXbFflzt9D9wXDfvJDQy24NEAljZUR4PkrYAMi0YV8tVpXZVsrbwZP6TqxQdCY2x", 1);
+            m_productGuids.Add("cSp22Gh3oTPVtXiJDbybu5blQU4nuoLR2QvQEBerA5wdamEioYDbdWkbLni+epz5", 1);
+            m_productGuids.Add("9SHHGzWDMvUa+lJls5KH5OVkVKX6+KnwwMnvNZLMer9inKayaVX9OqifeHnwX5uP", 1);
+            m_productGuids.Add("ad5CyNIq5DBnIMoaEKym1jQyPq5e0nfMhUWmp90L6HXeFCZxqmj9ZBwnTZq6XBuM", 1);
+            m_productGuids.Add("r1jO6Ne8T+11jPHpOSI3Nk/SnZWEmZxYJ4DU1N2qiesNEqwEYS63QMSe7pqCMCy4", 1);
+            m_productGuids.Add("n6jAOWeyERFufHHPxQjQ1goGLFFePcNH/QRMulhMUjiSlSBAZF0IBbCSWeMxbzE0", 1);
+            m_productGuids.Add("Oa0qDOOga1V+/1rIfT3N4gI2yoOR939ZJWLpz1yBISGk1X6t6FnOO21e822YgXKF", 1);
+            m_productGuids.Add("Cui00B9OLJl+5DBg5I3yVGNgzxvkvgdaRDVgQ8syPrpehw49iQCxWaGkhUCMTuMN", 1);
+
+            // The blank lines only group the entries for reading. Every call adds to the same
+            // m_productGuids collection, and nothing in this file depends on the grouping or on
+            // the order of the calls.
+            m_productGuids.Add("Zw/b++989XPBrukGR+AqrY3GqWkPU8BWUsMudBYNfHIJrLlPbC5dxhpFYrdtKbVA", 1);
+            m_productGuids.Add("ttXXSTf2jwvoYZWaABjmNwDZ88tzJTXPunStR9991B+Brt4y8f17KeZ3qidwgy4E", 1);
+            m_productGuids.Add("GdczEIASlrEOZB31CAd966SEZIO4/TVmQrMq1cF3B/gDTMF7OoBWi202DKYCq77Z", 1);
+            m_productGuids.Add("+VmpZslcxcykV5/lzI0XQ+Xvg+/fKt+IBSC/bfcZ+yaB1YUbH72nXJNOm1C7jPu7", 1);
+            m_productGuids.Add("wML64fN0LcB4UafLzk7IY+9YTVWkeMpetjjAc541hQJsNkK8SowhhDfREna2SAL7", 1);
+            m_productGuids.Add("afuCEdUeo3mANAYsGgtWYXDndVckqnNcGZWlxVgX3qhqg7cxGMbRWTovyARz+dAN", 1);
+            m_productGuids.Add("b99ZQl0gxgwIMfsgyBxWONqBAw76D/NXyrYWoEfyH0YBgQvtyPBPdEecfMNHaBPf", 1);
+            m_productGuids.Add("BwTuHjm9NXBnkMdT2tWXZ3f4O5JTg4r4QgyNc28MlgjkduXn4uzHcW/4Mnytmfkz", 1);
+            m_productGuids.Add("NEtO9KDo/Q48qVMwDBIlTjJ6HTR6BBIZcy+DoRmYscPffQDU2VN6m74CmlTsaCdt", 1);
+            m_productGuids.Add("9oubiFRuu4eCGXZLmSx9lpGIzHw4ytf9t0m1gOLazKAbtriiCWcQ3P54KVAM18qe", 1);
+            m_productGuids.Add("/BfOIINhMksUvN0Ptbh+UEljxAnqWvPxLUvx62A/kwqRRA4T6KtrQlCU7NPbwoh0", 1);
+            m_productGuids.Add("U7sQ+6Z+33SZyYaApq+MCHuMHAGYcozqX6OR5oYCJuhIr8deUnQHuGnvAIVjLczs", 1);
+            m_productGuids.Add("sF9jszuUuSUPgGl9ulUcfozn0i0AKCtFvoiedBRhPsFCYvHHrwBiSP26nnYFCVeM", 1);
+            m_productGuids.Add("9KXFgPNc4wytlmMi83RfV/EK5301EAd3iFs8LSAcF/rRr/h2+JxX/7oyjkpz7pPc", 1);
+
+            m_productGuids.Add("RvWPwrR5gLwrtkLICyq5m6UhbGt9nuahB5pQom1sEBZxr5xuYT3Z+t+uraNqmzo+", 1);
+            m_productGuids.Add("4kA0cUWSEO1f3nYDGbrPdBDtOc12EuKnk4u5Oq8QPA+d6dEfYawgJOb23eyqY3ru", 1);
+            m_productGuids.Add("tEQvw0atY7/A8RU102Unyp+D5XHO1gMAQXsKLUh6T+8G+XO7Wgg3OyPBVs2vL9Y6", 1);
+            m_productGuids.Add("5E37RI82K4VvIbKwQJ/3lZKVTCyPUg6qyK+1X8UV1W0ZmjA5jOHqHSNQw8vRv+U9", 1);
+            m_productGuids.Add("pu1O+O2jQnhBiRsZiTS/a5NDAiyG3gfG2iGRVKMoDNzEqxBmCmE88rzGHlxiw1dU", 1);
+            m_productGuids.Add("VIq4yROH8oXRAiSlHNf4BNqTICDtLlevdk9Ts5DhrD5ZWu4+rppoy02GMBALfPE6", 1);
+            m_productGuids.Add("FHfLTeWjPrSD5BLrEmAAD6GyyzywO694gB6A3fZO3noTLGhU/71cECVTk1sC90AY", 1);
+            m_productGuids.Add("d1m9k1s368k/ytkJ0lAu/yxT5W/NhkqXcD34M24E3YLir0XLCzFBXjbxC+uVaPdu", 1);
+            m_productGuids.Add("g+uvzf5D/a21zjx/14qIHviTfU4cRIloH53RR0m2CPmOW2G4sjT7Dzm/QS2WlyXB", 1);
+            m_productGuids.Add("2qPQOZ4QEMXjQGZXD2X4eJLqe03CKaATKwEToADcZP3nORWnReuTCtPeQHfLeBT6", 1);
+            m_productGuids.Add("1tBLdimkONY9BuzJfpvWCmvhUY9DLJ2VSPkjPgS8Tbolp/VFjtuC2jHSFRoi91MQ", 1);
+            m_productGuids.Add("/7L6xME4QUCPCn5rnUhGIjmQyn9ZbSxAxE5CgWCjwPdbBrd1a6JrUIzhdmvpDJYj", 1);
+
+            m_productGuids.Add("1sDuqCYiK6gbrt23kPzpkcrGYkbPDkPs6lvk1i1lqxlmoV9wXPU4n5XmLrgs86Jw", 1);
+            m_productGuids.Add("Wot4gU7JsS/cq7aSlytIlhNvnoCD9tS3UD88EtLOnpwg2e+v5K9A4hhgQgMCdt8Z", 1);
+            m_productGuids.Add("Gv4AAvsScRFXxwV5SDKCUXdIbql/MXbZxNa4/5u2y7E7GJbMypEUZoSeCwqire5R", 1);
+            m_productGuids.Add("9mRD4WGKuGd5yP07Dp4fvhso6yPwWzO60VFoQ9K8Uzmc7DtX2w8PeTEgqmyMkPbk", 1);
+            m_productGuids.Add("4sZVj3dUbIx1fuN62Nsq4A5HVEYz2taB6vk78XKJO3LlSYnAj8t6WHPwoN0Za2Xr", 1);
+            m_productGuids.Add("tiLLXIIADFt+6saO5aSc0Ztwx/t735JfjJIxxDgV78C61bFMOEIjaZu8hTgrwR5d", 1);
+            m_productGuids.Add("Ul/pOcHUuIKagCE54sFxpRppUAj40ykaPRfb5sEmskyFFcg65Gyh7oxc4gToAa3g", 1);
+            m_productGuids.Add("7V6OXLENdEBLd+P5FRFdrNm+/goXYRA54K+sVeENMARz+OAvhpUC2lj3Cf7XDtiL", 1);
+            m_productGuids.Add("ECX2kcA61ZOt0nEOrXEFWlHZn+VHGrdK1FN7g9AyM/T9uqqM/gxyNTxCD9vCI1Ss", 1);
+            m_productGuids.Add("Hi1Uo0oCRLNtuG07a8P4Z2sC8SnZQ68/ztm1pa5grUEilkWMlco5VWi/wmoSYlJf", 1);
+
+            m_productGuids.Add("PZY2+yt31x4/4aP7tACWqUDrEdvdinnmQDuOzOeo+CeHCahaxNJM4j0sXbXOl2jV", 1);
+            m_productGuids.Add("Ix8qKh8ndF87WRPfARzqypChJmmKJr1Vl32ogaITUR1gIfvUKFNJmGJQZVXN/AON", 1);
+            m_productGuids.Add("QFBDdqy38H2NhhFAKAWlguMMcwPeo0Nz+MgBT0yg3/tsWiQoGkMD64f1/Gd3gjdU", 1);
+            m_productGuids.Add("aBGSnQuUtsul+gzVi4rPYZXGkuQ32m2nmk1EWHeHqBowrd1FVxVZ68k6Anp5qyv4", 1);
+            m_productGuids.Add("Fm3qQL+4TwX9jW05YmWUT7GVM8pRU5+KTxjOk0X0HV31SYdKeGdzj4OWokJia4zu", 1);
+            m_productGuids.Add("NRvA2SjrynlWjDN3eIVeRNfh8wavOR3X5RsGNM3iTaGJaJRaHpvoz9OKG/62F7BE", 1);
+            m_productGuids.Add("EHZdf4zf1V1bPrWug/z2WI0VYUcpMxJSS3aDLLAkLuSYtRK5IxApK4goWMrlWJnN", 1);
+            m_productGuids.Add("4gPTK9q52oiGHLySWAX4Kqrqy9MOVPAndruIabdNyKDpSNovWKuTwsdmpwmIXI5y", 1);
+            m_productGuids.Add("AJslzH8yU0mgJGiMo4j+glWyoHmkyq9MFf9fF8LU92ShTtkL+VUNrcvVbg/UpSg7", 1);
+            m_productGuids.Add("4eegsfFyGKf9kIQ0FB/sYnIQeOOYN0Y0/K+O+y1W3/dJ7QDJimfWf0atcVvKfJlY", 1);
+
+
+            // New codes go in as further Add calls with the count 1, in the same form as the lines
+            // around them. Each string should appear only once in the whole list, because a
+            // repeated key may be rejected by the collection or make the count for it ambiguous.
+            m_productGuids.Add("SRnusgcDjw28PElAaevXycyLRlmXG+YSjXChZNG47Re+Nus1rET0bnUBT8nu/1KZ", 1);
+            m_productGuids.Add("S3TLpE6cuOiFyxh7ocjPOOxcEWP9hIS+vplH+LKOm+tc2476hc1wgpSkzSWZLobm", 1);
+            m_productGuids.Add("xphjCYR58DPi2VkhLNLf2SSd+nfBKP0NaPX+xoMaH2Gh6BXhUsPFx0yBNfSIaRMv", 1);
+            m_productGuids.Add("qb899ZX81lLsUXlrK6qw0LXesx9tDhELJ9vF/JiZhC2ljN/FzV3jj4WPF5ndCzAF", 1);
+            m_productGuids.Add("dYs7dAk7zdUOT3dVR4ypscuVeYzjeRzyEvj2587NZcTAe/GU2o7rwEEEVGh2dV5m", 1);
+            m_productGuids.Add("Wk2ETZEaEBfrJjzlsfcoFvc+lGhjoZ6wQ+c6hnvmb0zMHOSVcMQD95089j6lATxx", 1);
+            m_productGuids.Add("nNm3JxlvDoqNc/EvVLbzhwsO+t7SWdPvK/ZSx0JfDHKc2tlk6Igz35D7zJ8O6yJa", 1);
+            m_productGuids.Add("j61jzpaCTBV7zhUbxQSvKO9JowgqdAijN/mzHMLzGjbRljXlQvDmErqz4Wv2b3ne", 1);
+            m_productGuids.Add("dQD0AI5nrSGGR+coJA474BIaMulcV0c0mlfVOEvkfe3GQYx0nK/YPdXkjFJwTeTh", 1);
+            m_productGuids.Add("0jdn1HnihNDs5W9HRNKfdsuv/HAOGCFAaohfrV2wp9f+8HrqQrUaZp2i01oc7oi1", 1);
+            m_productGuids.Add("ckI0NL/angRr/crF/Cni2WFG5lMAlCpm3L3zn5fw0bRl8xLg1a7s/WnrIsriHJiK", 1);
+            m_productGuids.Add("62rSkhRgZpoDccdS6HhtB5rFTWVMgQTufaVA+fNHb7/u15lyt7ETMs36OUo1f9Aq", 1);
+            m_productGuids.Add("er5LAf4iZAtY1LesQMNM1T61Un6z1iwMHnHZC4V45wrcVPVuThCslU3G8YrNjFJQ", 1);
+            m_productGuids.Add("GTYOXAUUs3MyktwJdB9GauQW15AJh4HPi8+NWurpt6ETzl9PESeGW6sWiqXciFye", 1);
+            m_productGuids.Add("6SjAcM3Ikg/051qub3Zz35vQdxV9jHbil2wl1HR6uhaT+jJ6mA6eqrDJG6DK7Gmr", 1);
+            m_productGuids.Add("k+3snBoivOY+pYk54G+nMvvc1ouHL0m83JF0EFT+FhXslyJxzPQyflVPxF5KeE5V", 1);
+            m_productGuids.Add("uX/8wOmd3vC82h4T0xVevu3u3qdgFunJ72dW2qCSOc0e8XqPoPPb2mjMVsSy9F9u", 1);
+            m_productGuids.Add("mIiSRnHYrcvbhwEaLCAdvJvq1GXi8DqutBx6kkSVHeTapDEmYq9b5MecdZ6F6ou+", 1);
+            m_productGuids.Add("cC7+GbvYkwEEqiOuxa+CgoOC3prb+DF8MAadsvyxrWvPm7oS/hd5wMLrtwjSSM60", 1);
+            m_productGuids.Add("atmC+gQTHVwg+c2RNGnBY42tOzYWGaD8p4leX2dEP8jAXygDqYc9k9OOO7dxO/Zm", 1);
+
+            m_productGuids.Add("3wCHaUc2pNuF58BvxDFnjgQrKzCbDXTQAgEUq6WsPCBvTzv4w3gOZH7af6tumUoB", 1);
+            m_productGuids.Add("qKHA4VqlZTL8hhxhS2NmetzAwsNleKQCWsgtAW6KoscZ/FQusCRYXTr3VaXc+B76", 1);
+            m_productGuids.Add("c6lApx9B7k7mpGxUUIVh9iapZW3vmbh3+cQVAhPL7xr/YLf2Cix1hYV+dF5kS1Ef", 1);
+            m_productGuids.Add("VmrwfXqR0v3oTElK/RbdLYDwuSJljcdtwdmt+0U9bqD2JGEz8Sv5NGHLeuFKUun9", 1);
+            m_productGuids.Add("KNYEcnC4hCkHIyzp9jBLo5GtHN+67DfXPSk/V6B9nZ+D4ITAxPl9LoijWUg6g/cS", 1);
+            m_productGuids.Add("kG0Dt+JPUzZhBxkyXs8CtS2i8XD9zIksdCAsl9gdr1vB1r82KaTf6EK6ZJBuhUnw", 1);
+            m_productGuids.Add("K1GYMkicEDakLQaH/5Ny4NyMQsX0qI42NF32XZVe+TlnDutQCy53lO7b2GY3Td5M", 1);
+            m_productGuids.Add("ZajQAcZcdAxW2I9xtArBbx5NpPFalaEMut6EUdB05SbGC4Kk2gVjdScP48UabDSh", 1);
+            m_productGuids.Add("JXG8HP5Bt+RjAkB6sNa2pCl2zDCpWrghqoWV5PlnEESLTXLs8mHsvTNHB/nCDIHd", 1);
+            m_productGuids.Add("8sR/dZbA9aJfkpE6wNzZa/ab70pTN8pnQgrXZcXij1wz6SxsRW7mnXMEHiyqKL1E", 1);
+            m_productGuids.Add("lJrE9/HhwY8sQRwEm2bpuEGWK8f3emaojVBVnRvE2meQ3kwicWzh9fssC1AAU0Z5", 1);
+
+            m_productGuids.Add("C1SjfSCzh7cqz1mZIFTLWyy7tM6mmY5JiYLUiXFSdS5SpS3K1gVZ+zQJZpIJaJ50", 1);
+            m_productGuids.Add("WfWaLp1n/PT7/tyTYl65Ve8iRS3alcypQkmtsON84cCjJO6+VJHOWsupULdRnup4", 1);
+            m_productGuids.Add("N9639A8iseoGMcE/Er3+v54WcLZtUiWG2MSphbM/6ZQ1jGf3YP5/GgvxClHB5p2z", 1);
+            m_productGuids.Add("aaFUcfaIzp1+7ZoIKbrW9hdQykHFviKsvVYebON791l61yJq5dGUzWZKEoPwXFbp", 1);
+            m_productGuids.Add("YI0AeibBnzMlD1Q8idd/WYOfWSyBa+U0UoEJtHKy4WI34lTzThuLnjcexKhy/neP", 1);
+            m_productGuids.Add("bnnAcB9pr/oxEKQfGSTpWdCLlf15weJ5bhEdG3YOo7Kfu8YQ3eFPc4X/BoY2i7cX", 1);
+            m_productGuids.Add("dLLDfxGB80pGrCmkoSOWpjocMfFKxszlMO2bhdBSQ9Ss6hUiXdELndvSKZYl6rCp", 1);
+            m_productGuids.Add("jkA4C0xqTSuheYiLpN1U/2hQ7EwrKtFTFJhc29IYQjkG7I7ujRQ7nFabMtp54vLd", 1);
+            m_productGuids.Add("QgOSTGpfkaGDapkzy0vBFRYVx/sTN0e00kKIAzAJTLRfpZiL/3H4IOl64sPNcSQA", 1);
+            m_productGuids.Add("filvYLAw2EJHoQRrj+E2qaJWMEc4GeDo5ldXs8uyCtOCjeqTAU+JhZlW+EeziGYd", 1);
+
+            m_productGuids.Add("TAu/3iP529SmLbwYmEo5ZG/0iRmJAvmAaKbg1ye33lSiBzLAJI94LU+WiZLkiCMF", 1);
+            m_productGuids.Add("eQEJlVfFa9NCcWPD9fTaiJ3GHEcGPsdg3tvKWIdGdN7N8OTJYwA0pkYFjFSopm3C", 1);
+            m_productGuids.Add("ENJ+Cpk9DVRtlqqgwmCxxEUnKGB/OoD4h3hlQMIj7wypKC6qAiab32tB3XsTIkNV", 1);
+            m_productGuids.Add("c66gbRvhJCPXzk15C/ESCaMc8RpTgOIboKmr/ONfeedCgjsUongezazYiwrMQF6t", 1);
+            m_productGuids.Add("R8EkgVUyAJ7dnBmcxTdv0lqamUsef2BS4iadJxAr/R0J+mWv6qCNzD3qPrWgsgFX", 1);
+            m_productGuids.Add("rbFTQWatNfP0m5gkuAAWXozVQt66nwYXkB05fqUDhlCc/3tXDDrlwBznkyYWXXm+", 1);
+            m_productGuids.Add("Ez4SHZF2tEK5+n3LRFZF/kSzPxchXeYt9gt/FLsRwVX6RZqBjJZ4mruoaFkIiuHj", 1);
+            m_productGuids.Add("VX1QH99U0PWpALl1FnAayNaOj+7TmvoLMKNqLGbbBD+ecgxqjVu+OF1t7ONWthbf", 1);
+            m_productGuids.Add("1tjOdfY0/a8hvSAGxvkUFTQjKRMw/X00irgqPO48vDIlNBdQS9Z+wsWWNua1nc1Y", 1);
+            m_productGuids.Add("KtWWiUFHEphx1AGFc5Hs+PPk2lJt0E5wj4Jicn/LJf4h24FzdKM1ZtkFh9z+yE6Q", 1);
+
+            m_productGuids.Add("0NPboIgFNzCmMseLfsoEt+CEdGkeHaXiZHzGYvMlD9ZqvUoPu5+YECTGQLtUNC4q", 1);
+            m_productGuids.Add("ECjBgS0G2v/30gufgXkRECI/fB0ZGabol25Ng+uNmApaxOU5nkc9fBNrAQBBa3VI", 1);
+            m_productGuids.Add("h7tDHTFjvouFyhxLy9XAuVi/Our2OAzQ1MqrhDU7PdquoaltP3862sIJrarSQetx", 1);
+            m_productGuids.Add("7uqDD4oQ+KAfVPb1ewJ4sClWe7rc01uufgECAC1GO0LlrmNU+dl3Yb8jQ6tMR4MJ", 1);
+            m_productGuids.Add("wZCMi8+trkX8qw19rSlBGrqL+zB+KgGj9PQiivBRoxTO4NPyAYaWgjbH7JaSAPKa", 1);
+            m_productGuids.Add("67YV31nwmLeO9LpxGmb354RRfAWMGd0EfZQs+S+67tm5405NJuhCn2+hY68ErlHe", 1);
+            m_productGuids.Add("kkBVylEHTUm4ocmBab6pGJJfKw20BfCGFRHVlPez8VcvWZ2rCFFmpsCK5bRszh8Q", 1);
+            m_productGuids.Add("zkL9bskc8yiLlakmL1LrtOeQpXoprwvUTuZTIlFXuYCouAW9Osj4zT+sDTehgABe", 1);
+            m_productGuids.Add("7WeN1jucS1CVgsKPC18/NGyS5QUchL1CpOS7CpVdvzmfNIw+3pa4Prkv8nQSURb2", 1);
+            m_productGuids.Add("EFT+2ZlQJWbC8a1PmCHs1pVRsVWt4+Vn62UcYeQDhI+4e8riyAd2mnbR+VGRMbZv", 1);
+
+
+            m_productGuids.Add("GbxNkaTwhV6OCVn14XUfLDqQxVg+iJ3EMfeCNz9vHGFbOo1Fz5iDptYbKVyTOeKm", 1);
+            m_productGuids.Add("0m13PoxdH0v5dbST91XVvItMJaaKW1KdEJMzbQ68+aZaTty7BORVRCEY/IQSiaox", 1);
+            m_productGuids.Add("SFsVmviWYBCOeQoYgUlIlV50y5vsEdgSqru+UhNh8W7+KNtbkiAMFFbT7r2S1reP", 1);
+            m_productGuids.Add("xVgbiXm4XsHAcpnRYv6rG+YlIXFGGII7y0XmsglJBHHpLvSawTKm+YcvrlI+Wdih", 1);
+            m_productGuids.Add("sbHg7FrT0684KvYr9l5XprljzA3Bu6zFwBC8xHQ/bcvpDEU0ZQEaH89BRBuZA632", 1);
+            m_productGuids.Add("/D+d6I3n61V75DrssgE0bYADYcw/xjayx/Por6QUygZi2BPkSpNADJvTtki48ELd", 1);
+            m_productGuids.Add("jp64aXGabjjV+YYXtXMB4oeYC5kDpL4n9ezUCAnDR8huG9+XsqgVR7wtBtT5Rz4p", 1);
+            m_productGuids.Add("T0QyEPltAKBRwubQMnukcMNrNJWcjvTCx+EqMte6t+O22ipP+DMx1I5xFXdxoyPk", 1);
+            m_productGuids.Add("k/jk3XNZRyfYZRq26MwmgKKY7HTFnrFfjEkSxHCkfCGoRZ563/43R9U2gLn1zeOy", 1);
+            m_productGuids.Add("Yo5rv26VkfvoCdhKUG3iPkRatAr+aWSrELl6QdC8kKfJ/QG/4w5jIVvQ8dwA586n", 1);
+            m_productGuids.Add("L5XgyEAlH+oFlw7Eh4r/JF0SrVr4pjcPxwK1sis17S2vG8HdYqlmWIoLHALxVB/c", 1);
+            m_productGuids.Add("p6NCo0uFBYMLWqpCAjgDwLM8/Ec9T4hWYR7l07RnSxLvAxDSm1futgK4M0PMJyZh", 1);
+
+            m_productGuids.Add("y3mWvryxTy2oxO6UFkrKBuX7oKIw7RIJAZvXkjbFyUP8rGnIiLOhzG85To8uRzxJ", 1);
+            m_productGuids.Add("19o6SM4FotWts8UF+LdnGz5QougalCBxO5RNEckZcJt+OI6X0sJAidsuuJXCM26r", 1);
+            m_productGuids.Add("gAkcfNxZLmOxd8FwrXIHc1tO+6jqPN+LRpI0IWmffh4PqqGcFB+eHWfrI8NmqmdW", 1);
+            m_productGuids.Add("q/96BWJqs3/9Um3T73Xur7y88q8WjyT+2BodP7/qBx7Bzlq8dkix1S4cLLdmxBgt", 1);
+            m_productGuids.Add("HlmuH1VM3IEmP6igG+Kxh/7xOmWfu6kPHNPrYKLEO6jGRdXYdSr9f+YxdSUfhj7I", 1);
+            m_productGuids.Add("h+Dzrdb6nmNMy55Nloe033KRcZ0G76BlREtCa2BSCtEOkL8K644QJL4VOIWUPCXX", 1);
+            m_productGuids.Add("hfrL2k+QSsgV97+iW4aELVbgPPDbkDOV7cG/ENqzPrOB5kwm2an7SYO7BT0fpJq/", 1);
+            m_productGuids.Add("fbdEYzpI+/stCLB4hJIKmOaRU+M3NpogiV8FjNpd44zz7pHKcGnNopmbtSMkzb0C", 1);
+            m_productGuids.Add("aP4c36fShf/JM+YNkFncFMAtXnLRXN97uSoYYgDxN9OY2GTFVfLyS1wYVFN7nz/q", 1);
+            m_productGuids.Add("4Kld41cVdVKDrOtUVjF47NgVlUtjP6p62JDB25nZ0Yo7IJwwQSr1tH+N4DkARLMA", 1);
+
+            m_productGuids.Add("gGNVRO1T6HLkGHE6K3ianEGvyGiDuKUC1QTpcBNwa5aQWchLZ4EUhFDE+JU9TUjR", 1);
+            m_productGuids.Add("rm1DbQM9V+KC9WL7gRaWAylhK/L8Kdf5aDoKKeVs0qr0BNWp6dw3ViNZlMKvxq8O", 1);
+            m_productGuids.Add("0WlKIHnOOr8DsfRokPTqWzPOyAUqYNTYm2cOiCngbjJlXTfmFpQBp7Uu7Bh0JPMQ", 1);
+            m_productGuids.Add("BMcZyUv19WPASD7XEX1kxftXoR5eXe1o6LWYy6m5nfj/wlGjQ5qp9Iol7emGbyti", 1);
+            m_productGuids.Add("laJsuIXMlwKtk1GkxQHfK/YgQxHoqdrM2UhoaH75hAukJQhjTv571NCwlP+vL3IU", 1);
+            m_productGuids.Add("QkfLHcQ8cNAdqydNIMeGdSTqfAsKwYV+IdIsj+3eIlQsFkhMCUc9WDmx1xS8TavI", 1);
+            m_productGuids.Add("t2oQWkDhWGVhpkQUzbuAkCSyUl9ptMdvPYT9aUic/JYXebwVHH+tknmBuMj5ncYM", 1);
+            m_productGuids.Add("5CWO60untOJzPmz/1CAY0iGT/HOMHukeWnSGXdcGQfEQXbgIH1K2qDSnXYFi5Ipb", 1);
+            m_productGuids.Add("ytHQIbgldR5LTjhhFa3Vn7XlS9pQ4rVGs8ryl1ZToyxYTWLx5nhKDi+nkK+/518U", 1);
+            m_productGuids.Add("wE4FUmQeS5qewJsU07BcBijPEbmoMlRXu8bFqDqrbzO/jTo/eRKRiqksqKqAijrh", 1);
+
+            m_productGuids.Add("3niqjcklE86EY9fPg7G6xJZ82vF9WtEpcwn8CQWuE02rQH7nwfnywJLQsRn9qQyt", 1);
+            m_productGuids.Add("miephS3qFCvAQIcPSmVfhzbkDn1F4J5Kqk6qk+sIh074V8W0mhNXbuOJn2UX42D4", 1);
+            m_productGuids.Add("vDs765UZ53lifkflzZtgN1uSaMY6YLAzGNsSlVgzG2mmPeDetEkzF3WhWEmqIXbE", 1);
+            m_productGuids.Add("BCTUVEy0Phz3h4kOx1dGXDAtnnaruHKYNAWcrFskGdhQfxVkFFwk5si3ZdF6gcCn", 1);
+            m_productGuids.Add("jazTgdxN7W9yKACcp5halV2QnuaiaWdpdD822DC6rSXdyvKTuKzc4DpnzjxdnSgD", 1);
+            m_productGuids.Add("IQC4ot6y58aPj+BtRE3G5pMf1GFacwjfgiImCPq5r4XS0f8cOHMikDysU8d1oz3W", 1);
+            m_productGuids.Add("XRYKXyQgJ54D//U7nSwmLcBt1ONCB+l9NnQNRoRlF7zRw8S5KNKA8IT8Vzobcqs7", 1);
+            m_productGuids.Add("yzaQ13E3v0WBNGkmOdZs4vDzuQfdDB26TPpbBUkAsik6ODOMymyFjAU+L+MyHdfu", 1);
+            m_productGuids.Add("Fbl1sCh7sZfWCMZtoBW9uYw3MtXEfHW7SasyHy+0JhZh9mL0b7RAKiZxV4Zvce73", 1);
+            m_productGuids.Add("qZ+WWHowTTEtUKHhCpLfGneGwYmvs7jQY3iI2vP1ODrn+k6s9KuOh+Kvo2lZejYe", 1);
+
+            m_productGuids.Add("XS6caok4FJN7tqAefsm/WT4ZnS/DI/ABZ66jdyZmj+aGpSKLBdE/PNnklSUczZQr", 1);
+            m_productGuids.Add("fNf6z4xtCaZ6akBel/jeFJl0Y95gzOlya6GKu0rcxV8q7Cla3nW0Up3xheFnEXxJ", 1);
+            m_productGuids.Add("eWVUrzEQ2WZ13Zcz6I7JwuD/BiTjPSsRAyIqSRcMzmHDS1fUuHwqkn9QbY4Fuiq3", 1);
+            m_productGuids.Add("4lcwzgr9BPspCd8IaJ1p1comFYhWu0LFAgqI6SfWLopJZ8ne3ASCAAcL2Ng+he7l", 1);
+            m_productGuids.Add("pav8Gxe0oPAQigBcmg3g6tXPf/g+TvtGtr4JowsSM6+ZEWNH7s05p2DIymyXptvq", 1);
+            m_productGuids.Add("a/F+tEkBnHF5FK7wn7oa5EGku69kj79ULXCGfQR0xCzVhi5w+yXpyTpKYlVyBlzW", 1);
+            m_productGuids.Add("zSNEFcdWcodkysPvwrOnH+wDhrBZEEZqlIyT1kwMU08TpEo59rxDsZxBuWSylL5v", 1);
+            m_productGuids.Add("doSnItgjj+xJNOwiFKAy4v7LJNH6X8PhSAkGrTXEls3XTH64Fmt0lf//yXvS5sdl", 1);
+            m_productGuids.Add("AYKuL/eq0mDCjqBl58IVPiD/voHeFLcdoXtZj9mnhPz2I4y4vCjlZPGMLpop0xjp", 1);
+            m_productGuids.Add("EI9CdzXGEsvugNp0NeypNAJSYDxFKOUEIy+pw5JYp0/IG5h6JwOZ3UsF/ThSaHn5", 1);
+            m_productGuids.Add("EuR+F2IObq3wPkCsdTExgVdBzAZ75O34+BQ84KN8sXQae7NmUq+/FkBVHa+OdHWE", 1);
+            m_productGuids.Add("z1NCJyU9+VLsk/JQEtaE1VGdZXKZgCN6pBk94U7uEa+PWWepCoejETYyM2JjAZqn", 1);
+            m_productGuids.Add("xrqZ19wYSD7aP66ExUdkJWexIZhsdbS5fp/5IT6fCFRKHUQ7gaQ25uKGIiywnneE", 1);
+            m_productGuids.Add("K3Rk80mSXVNAK5xe7Grn7wzsJJnAxywtgIXrclA54GHl//WxVub2PInX+Mf9CVUZ", 1);
+            m_productGuids.Add("EQ29BeX76eoiHXKtylFYXPk6bvEeqDrXs0vKyzCRyQQXvB5/UYc7YNi4GZ+SQRdC", 1);
+            m_productGuids.Add("PmV2AQ3oDz4JHer+A3IjFEOARizJGXJMciwCwXvGJM8tnvEGbUEN0emFx4QlV8SY", 1);
+
+            m_productGuids.Add("7NUJk3Zcj52UWScraKNDmo8R2Cd7uZw/2YLqCstMPwC/rh4un3KSyXknrsBwiS7g", 1);
+            m_productGuids.Add("F2StrRTHbvJGlgW2s8Xd3svsclGRu9e7JKwsRkAQW8zonkoO9bxFFz8E+n48A/uY", 1);
+            m_productGuids.Add("P1KrUP5tjfSqkLAAM55wYJXcj1u1rvJUr+egtOfCwXdluuSjiJKVy41QdvNupJM6", 1);
+            m_productGuids.Add("ywG96SQfHVHPlt5dhuMI3gJ5d3v9n08O4PGq2xq9s5kWQuUKsx+ijesNvZ4x7pq0", 1);
+            m_productGuids.Add("Q5Gf4PkokFXcVCHAMN0NYTLriuw/gcw4IAGkAvnamZhRAiXbdWJLmpAPePlclW2S", 1);
+            m_productGuids.Add("tYnPLchBhrdQ40JsGp/NGHuyLG6/C8v62iXscZyd5AnljHwXepV/yuUEriGMCnaQ", 1);
+            m_productGuids.Add("BUj8zDYogXdEVLuwzJIAkOtD1owem8MVZ325c0Vkf0o6/q34GUEPN0T9e6sc9e7T", 1);
+            m_productGuids.Add("rTUEiATwo+ChVsKegotsgQPvF7ga6kIpFo73oEN/9dCyf7nkK6vHNFJ4SJa5qOvU", 1);
+            m_productGuids.Add("mGwJRCMo1NZcAvI9UdB+/50GvlBpsobmCCxIYGN4WNrJk4ne2lY9FYLCc9RaF/Wi", 1);
+            m_productGuids.Add("wac3qVobilRZrAiRVtERKWM18nlT/4N8FPHy5tAws2Ljj3BLa2TkR+c9xWRfJ9Yt", 1);
+
+            m_productGuids.Add("OZUXdQj6E5FB/ZaiEMATGzJq3OS2GmMeKsdulLAgL0qeCRVBhEfrwW4cBoZCxbQO", 1);
+            m_productGuids.Add("2zJxF0StgioFqy/BK4ZD3Do1D3BIN03Exx4EemqaIqIaR25LozpPI6V30sk59BU7", 1);
+            m_productGuids.Add("LjcPBGng0S+OaC41Aop3UJY2O/B6hQ+8rouj6yOTg3IKrUXlN+LXD6zBl4oPl1eT", 1);
+            m_productGuids.Add("SMiDmduUcSDMvz6/+UhvtMCQgfNS/Dm6rsgu74KdA3PMscrTUew6cLD4BditvzTU", 1);
+            m_productGuids.Add("Zh4jHHzNrEQnEG1j92rOVfkDHxBXIEnSKQLbf1+tgg5eeer85CSBF/GBwnmbjB92", 1);
+            m_productGuids.Add("7V1GhrVVtCujQot5B8wQlbihj/ZnzZGNPMbSazXPycHOTwN8OWtWdZhlY18oLTZP", 1);
+            m_productGuids.Add("jWLu2fZwIFsnM+dOu0gXAcI5uTlJWG5vXnZqXV9Irow3cA1tPvROZZjus0Ulek2X", 1);
+            m_productGuids.Add("6ITqzX39RFPvYEiHWMIEsNFi6Do/I0mHKPhFjJaQTj/ZNNalBhbrDWH4CGliTjDj", 1);
+            m_productGuids.Add("j4Mbp2hZtNtU3BlzusQ1WvHt4hFNRZfCMr1X9T2JhBk1qURSdb70ByWtfnnrgC70", 1);
+            m_productGuids.Add("cP3tZYgOF5HaRfjbXAwrwmJco75KMuRH/rYGlYahmAQGtOQMb4m4huR7T3Ks4v6A", 1);
+
+            m_productGuids.Add("JYJRh3WrXQhv+vrQ1UT11n+g05cxS8+rSqwSmYrWsmvSHZvMudVD3il01lw2lnBb", 1);
+            m_productGuids.Add("byIk1h93N6cqIaGadoFqQCPKK3QhnD6shhmSps0oSwuYRGk3QK/SG949jQmXqnlA", 1);
+            m_productGuids.Add("D/7AwxHukEdRdiq0d1/xM1b7DzypqRjYuqJ0BhIXY9CSeWzF2onq+lcskNlIAgzQ", 1);
+            m_productGuids.Add("w6gXKfFRvuSJMrCykTxgwlfPld0JF+HEW2nh43yUYnIof278twPF4Anl9iZw1kUy", 1);
+            m_productGuids.Add("zjNAit0NOvdIUBtR47GBng6dJPdJfgTf7jxJSRRdVbHcfCTcnuZq+1/9Nec5gDSE", 1);
+            m_productGuids.Add("hnyRSDET/g8iCn+R8Woq/471SliuB51XQaWqtcYK4x9KwyFpcMdv+HbhpJd5fhk6", 1);
+            m_productGuids.Add("63/Dn1yBbgUVrVTPhqFocamBblrbQ4DtXMYumPrqbvwwFhGogsG3gVfpNzbMcyiE", 1);
+            m_productGuids.Add("L9nAolgcGkw8Ugvl/6JVV8r4cQ9TGBBajbxIKA4nOKmuvqRo08+Ch0MUgN9Lb5wB", 1);
+            m_productGuids.Add("F//6cPa1vuR0eYBEWLDwZLC7Ay7q1KX5kDPDsthY4LY/3/gbXuczBErjvkJdzp7E", 1);
+            m_productGuids.Add("SGlGppSQ7M4G700k8n9hs+HT56jgd2lt+ZXOjukp78dlHLO8ujA9g36WQexUa3zS", 1);
+
+            m_productGuids.Add("vnxqJhkkV26K7p8+Hb8+JTxxD01noPu4sPTWOqgGxZLTsxU/SEa9FXIHTkVbd5ud", 1);
+            m_productGuids.Add("/Ac/CW9R+uBvD/fm0PlXmN60fqQIQ6f2SDNNrnPR7Xaw2Kj+vKWH33rdlGe07/XL", 1);
+            m_productGuids.Add("wHcMehBC+lEj7lCmP4yXf9c2b8Ogs9RUsx1ZSq2lDyDl/yCVq5F40ihKSu1jTLQ3", 1);
+            m_productGuids.Add("fHXlsSDt35HHWEIA2BsQWy2/pyc0lHajISEvX88G+IDDmHp5sP6WNeVznaFSpV4W", 1);
+            m_productGuids.Add("vNZ7pE/LX7a+DQjbvMtUsUVsRsCCVIxDl4/AQuLOjnvwaxgOYdNMeLBMm9IZtWqs", 1);
+            m_productGuids.Add("o8wleT7A5EzQzNbz09Q+w9huZPMX/85RhSYVp+nJjznN+UUdWac8WBqLo715M68h", 1);
+            m_productGuids.Add("RytKCf1+0b1r9xXfFFlGMUcWsy6TjykcJwI/nJtYu3XJCOkuqLTfEhEWQRji6S6L", 1);
+            m_productGuids.Add("9eQYa14CfunFRQdxT+f+gMZgsbYPl1xFr8F6bwLyi/mf1W7TLx7UKrwDeRlnubw1", 1);
+            m_productGuids.Add("CkkJyneCH7hX2OcLGthzJGfM3HqJY4mvy6r5+QBExEAPcsEGSpgaV+j7L1sYQOpR", 1);
+            m_productGuids.Add("nlT/tar3SSs8g2uqEeCLRJnlICI90l9QTyB3QDOPCTP3huCfH7ywEdEzhP/wJ0lm", 1);
+            m_productGuids.Add("/gS0Z8jIMCjyKQPgIsHxbqfX40N/h/C32ImS4/trCNPv+rSHei59VXCMUVG30QGm", 1);
+
+            m_productGuids.Add("GQVwdp8Iy4f2prObKVYMZ51smkuAWf6KiJn6xFue3MZr0pjNeQC6Cre+nzGEb96l", 1);
+            m_productGuids.Add("NxbqEcB5ZU4ngaXr7JoFQgwE11QhambBPg/WeHmitfcE+haZgmEIXjNLBgSKgYhC", 1);
+            m_productGuids.Add("pD9HalZoXkKwvvlYloRx/MrCspJuYTWn81buluzFGhm83LDb7UvAIsSLFrIYld9y", 1);
+            m_productGuids.Add("/2jundGWbzdJo9be97skNuXqmP9krLQ52iqj4JeWQpMs41MzYG/T3OkypVUenWyV", 1);
+            m_productGuids.Add("JNvro/dddYnmn3poICViYTT0DGU6OTR/CbzvtB5zP7YnTQs7obrS8H0zYdfndaKS", 1);
+            m_productGuids.Add("Bqplpqaq1lUXbPFQL/EKGk0ORU7Gplkyscz4f3wZsoPuL5bdOI5I5vgL0DhLu1JP", 1);
+            m_productGuids.Add("5sL0HXZTORVM9Kfz/Dlxrcy1h93ELcB0u4UFH/uXSTg0xpPpC1yUchrW99v3P4CZ", 1);
+            m_productGuids.Add("cghxGfjggMzjFflKL0WaJRrx9E9rHpkGi8F1Vj3NUWrAmG2uelRkdlmarWfU8bTH", 1);
+            m_productGuids.Add("M/5Km4hGWCfw26WYN9xlwqODFgXoZVQkud4Uf44fSZcvEkE7R9Ug+2nsRDAOTZHD", 1);
+            m_productGuids.Add("hf+nJmUt5skfNVqc6CyqU0Rd1Vflzm9jTlKJY3aTcmGkZp58oX6qQkLcjhmQhod/", 1);
+            m_productGuids.Add("mabF8ZpfJ6GNwE13qAPHRHXKJ/eB4jCvUwmPv2I3pIu1p5XZTe/X8iPkpYT2jSpG", 1);
+
+            m_productGuids.Add("7s4UPUe22hSRHW23JV/UOqau+cnlBjzQr3kBvHV5k0oAuj4K22S3uR5i3jDTue5j", 1);
+            m_productGuids.Add("V7xVPIppGd1IOj5jZH0mN3qXixQC+Olr8aio6kvWbfUn7PLyH7GDkdpck9Cv2jFy", 1);
+            m_productGuids.Add("4UQYsv3VJf3UBVG7Wj3ASSlA1R0gJbqwYIAqbfvWxDB3DWW27v1pyHEikqYc2P3Z", 1);
+            m_productGuids.Add("OSlkNkQewkSQGNwfF+1Y/2E21ntcazCSUtUZwRGyFiElmvFhz3+vrBeye6qkBPYG", 1);
+            m_productGuids.Add("dUQhaxC+dKce6CiX0DVp+VAegpvPk247zAwDJTmRH4padRU7xTdzFmFE8Txfud/6", 1);
+            m_productGuids.Add("KjkNdfPX1IOUZSopRbDUfHhuBlMrsW+91xZevyub1t08YdRFJhhv5w6okqGAL5iI", 1);
+            m_productGuids.Add("TMHO4lI1v2tBuomVX9RNyxld8Sj/yyO63EQpzg1GA2AblyUI/q0083z4O+q73b0Y", 1);
+            m_productGuids.Add("ci0M8ws54RPUCWLS1QfTcWAcjo/6M3t4fGyP40mqQsFb8UWAg9yuA0RGdyYjGFz2", 1);
+            m_productGuids.Add("sWd3Qa7AmglU7YMXZs5paylLYxLzdgBdEr3RI4CtPeQE3GfugBvotr9mHJrNa1/w", 1);
+            m_productGuids.Add("jhRig2a2nS225B80HalSC/GYqtIoQ85Q9feDgLO3aR3w27BOTaF2/CoPaoDNcj/t", 1);
+
+            m_productGuids.Add("3gvI1Hj4e7Ti2fv1lOGKaQk+pXDQB7S8Is9upnVjTEQU43CW2rO0Oqd8K2dzUFBT", 1);
+            m_productGuids.Add("Xx0DUOaoE7IKqABVifVO/eu+evVxiiAXqx/p4ctXzYDMDKIei3JvhUuSsDji9ZXv", 1);
+            m_productGuids.Add("KM3AS6AgD3O5JEJIoalr7BgvHEx7SWXQuM+t871e2DvZ0Y8P62uRzHP7yJS5h6HF", 1);
+            m_productGuids.Add("UaktzPw9NP0LUZwu25bKwuxu7uYfPFqaQlMsUGGg/KPehGO9SFxPne6ovI88u7xq", 1);
+            m_productGuids.Add("S5hRWy3wp2g25MzI6koYt/IA3yY9v3Z2/Lzg3iUOHHKySj2NfYmDWvJUreRmRSc1", 1);
+            m_productGuids.Add("BamfStSGrzS0mCBJD+pHJ6LLU1ImZDsyJqzD9uzwbha+wjfmRVOAqVTKTjEmydA8", 1);
+            m_productGuids.Add("1Y8itS4tda9Z3GOw5IyGFOPDIL31B4lduGy0z82EtpC6VOUckeeRMXOfUQV8ZTQ2", 1);
+            m_productGuids.Add("ebSJzUctE3v4r6iDIMQcLHeMGlDgLHh6HDAOzsnq34/3NKsc+R5EtPBMglu4GELP", 1);
+            m_productGuids.Add("4fTnXoAsJKcsnAhUUCDLbY60aDUG6jFntIcujeEhtDFVQLGw3oEZgEDss2aMobB7", 1);
+
+            m_productGuids.Add("dJj/flGp3gFg+RJG+vMDNLSuCEuBdWwZr9u9+m7wNC8rMOa4a9aCMkGrBOWbq+zx", 1);
+            m_productGuids.Add("bs2HZfjHyxRGuvx5bD3Lxl4CJZxkrdqhbzQk4QJIPlVehefElQnJVZIZi13bBhVO", 1);
+            m_productGuids.Add("u1/cPCM4WC2Y4OJR4IhtXs1wLbgQ4zw3d4aYQWeNZh/Ybv9SHMACtngF50+MBZlX", 1);
+            m_productGuids.Add("bpQGkdvBOuFkxP4OLLDpDHep2xdoH3C7ytNyFQBqFsfk5dciY+8yKLbp5P93l1t5", 1);
+            m_productGuids.Add("2peN9PNGrRRL/uenfZSWtNWGUmmCFEHY6XD1aW9NSbmOkeUTh2eWfBaAtcILmcuS", 1);
+            m_productGuids.Add("G1FVOMDNEypfWMZ5r0pqRkRlujBY1gvAAzKMzQbT+D4jdzJQz7ctAMevBJuTiaK2", 1);
+            m_productGuids.Add("S0bDVikHXeB/3IELNC2F/O782GIr3a1UmuGlB6Sy4LdcFoYZdtEFrmn7ZubFq7im", 1);
+            m_productGuids.Add("3Xop+p5NkplN2QWmRpGmJTx9XS8hDCywRlT500UuMfFBwuJtuXjHKy4u1f1BjZzc", 1);
+            m_productGuids.Add("hl/LWRzAI6o3g1ynW9CvDxomV7206m9pfRsuLufw+Q8+ABaTf6D1AF9aBUeQ7Q6Q", 1);
+            m_productGuids.Add("KmGSiR/0vZlZThlIDFe8pS+F9v66QmRUccLBv8luoe+DyP5uSXwdS1DQjt1anLxL", 1);
+
+            m_productGuids.Add("QktV9tmm5dDyMjwuDusmLNwPRUeicOJk4pT71Vfz9zQ9Vu8s3hdaIsJcSyYugHBM", 1);
+            m_productGuids.Add("NrbgBL9RHIzQp7CEDeiij8d5OP9PV2kdcNMgr8XwMIchY2otuw311Xupya+fTGjz", 1);
+            m_productGuids.Add("JgcfItM0evtMFx0SLr03EQ+jigWC7cfW+AIT6dvPt3xzD0eAOxEGCSHLhkv7iBIi", 1);
+            m_productGuids.Add("ExT0d33A8tRmVUHX3BpRYqGXwojXe/nUHSmD4eo3iL0Fu8mln4WsSbFdZQfq038L", 1);
+            m_productGuids.Add("mC3s1mBwHqcyIlDwj5BSpU99K2DVAhm4lglCrNPqb5MjoeyKujkuAKtq1/XSFpHm", 1);
+            m_productGuids.Add("VE1/ahRH1idDNc6quhfCyt3qGaIutJvO/7ZgPmPI+mexYgqKfoiBg+/Mx5VY7eY1", 1);
+            m_productGuids.Add("sSytWIuxPkPt8ysCdBqFbqtjJEVNLTZI7DvTWtXRT8+OTcR1BWBrDnX50uylAvaQ", 1);
+            m_productGuids.Add("HJIVVaygBSnDf23VZIOP81W0KbbGO0eZQVDCJrti/KZTmjzM8wPrTUU5ZhGUcUOW", 1);
+            m_productGuids.Add("VsbaBeuXemO3PtLZQzerdg2EcVd1SdZ7ERkD/kQYFNh9hB8gRmED0ZoW+2TMNTFA", 1);
+            m_productGuids.Add("LMBTsVXqYl1uVlzAwkggRZSq01VZAjqjmEICxZyxNCHZFDqafpLnLfq0GZWXqbYZ", 1);
+
+            m_productGuids.Add("uziN6k4wgm/lj+sWBhrLeagdPErIEOVebX49d8s2PghV9OKDtXOisHTtxPb2S0nx", 1);
+            m_productGuids.Add("3qoxkPaK4C4rGCsndIWRSNLQ2LGSxgLzUU665FXGqvuRYrZMQNLMLqhX37QujsQ7", 1);
+            m_productGuids.Add("V7wWvf+iorhUOB4zuBXqiDyCmptbAS3leQTjluTAFkvnTo3xhJxCPtjm+eyN5FtA", 1);
+            m_productGuids.Add("PGk26sUgT22au5/6EUB8GYf3hJ3jsBcBXnzenVYD1Jg7SO4Gs11nefQ+r7jCxCjL", 1);
+            m_productGuids.Add("VdRjdm7AhDv8xKHDXvruEpzu0V12xJjxGJzl6kpAqFuc+T6l93uSeOdfkvTZLT8/", 1);
+            m_productGuids.Add("ROfjZM4mUUk+DCzL1AfVrrhRhWrmIL4yCaLowKZ+ejoRmgfYJuPWyKeO/xLcIU2z", 1);
+            m_productGuids.Add("sD8mJHoDJYP7E0iXrx6/S0I6BZh85QwLEyOfHIfXUtfHBOsGEiI0AwWnGV4zKA/O", 1);
+            m_productGuids.Add("qICh7eMVCuIp4h59FxZ20KnNeoHSXY2MY4pZIqqc5ua/Ba5XGdiXWpl6QFdWyfp6", 1);
+            m_productGuids.Add("qFCQ3OFvTI9pffK7EHSbrrF+r7zr49MOMzR1Jh6t/EXZjkijN2ZTlK2Hjqx6X1Vl", 1);
+            m_productGuids.Add("8PvSitGc1EHiHkKoUHuxqUp9SHqLpiRBt48myNdx/GhVnV7ao2W5LMuK0H3DublW", 1);
+            m_productGuids.Add("IlwPiO9NOsm4dxNWoWlIsYYirixPviRoYA0/0AfaaMrlcokgfrV6oibjU/5atCbQ", 1);
+
+            m_productGuids.Add("bRbWjAPmA4IUnqLUFr2jYEPQnGYxSsw3hb/jcGDf0tKWg8qt63PWHnTfaKoJ+blU", 1);
+            m_productGuids.Add("8Vtq9GKgEohyLHeshSAqhp2IJizC5rc7piR0eIcofIzPz82+zA4hA5uJlSUXFpii", 1);
+            m_productGuids.Add("Uvvjcpz/DiBGs/F+4xWX9hPUeZPefJEf0Hld6+CypNRRJob2O7wVWSSijBHboPRH", 1);
+            m_productGuids.Add("znWWp75tkaM3DPrnU8wcgX4NnNGrgNwLOnBQ/YSYRC68N9eZsSHygie4LS2UB5Ow", 1);
+            m_productGuids.Add("iU7iATqHnySfxgHeoohyBi9EhrzjA7hvZV/2kKB+vVzWUEPXYCBR77DIRjwf+vIJ", 1);
+            m_productGuids.Add("GDFE93QlNfAP85qRd5hJxStS2qV4plqAcK05YPwuVxBYYRdgUYVfOYG8UAvC5GwM", 1);
+            m_productGuids.Add("IEjIQ2Xvxz/0hS/x3pxsWEoytRFdyaNs0bxn0Zzsn4c1ByHPJDSTUS0+VHAACTCC", 1);
+            m_productGuids.Add("6aifeKXsUTcO62JRnl3cFFbn7PZxrZrJ1viGyThTK9jyGyjjb8dGftfV5GIrW/xj", 1);
+            m_productGuids.Add("yyGER6ez/5JqX6YL0izS2CHXRjYt+bLTOj5a8RlTyAkRxD0zsJ1I2PdJeGRSiIbW", 1);
+            m_productGuids.Add("WzYGNQRcu60O918IJjEC3C1TjkVCNWqRSMf5yDbQ1LpIXJqs+4x0o9f8xwT3DXyR", 1);
+
+            m_productGuids.Add("T+7BOneOhP2AOcT8vmXBLPeB6djr21L8An1xulZ5YtST+5ZC/hnbUFtScf5/bfh+", 1);
+            m_productGuids.Add("zX5ATjeysShYLsBdcs/YSKP+feY72iEQhBYHLY2i7dKLyzc56rI6HaEeOgaLRN0s", 1);
+            m_productGuids.Add("OJ8m0+FKlS7MjV7NE4h/hNJAiSC9wAtH7TkdxGoeYGTlnnDjIJ6+zECjTL11ohMR", 1);
+            m_productGuids.Add("a6BNMPbJfsmtRlOahB2nbK+du91pWijHNyDAUczDuiLycGGZSzj/V58HfJXILzQ2", 1);
+            m_productGuids.Add("lTyx61J1bXZCmwA2utCXU8IKqAmHUFAztswKcO3cCGkt3mWSW869i4wWwHrp7Nh8", 1);
+            m_productGuids.Add("1wKbtX/zRknimPJpAfSpySTE+MO8gKNcXsn+fCqZOomnBB6+GNkbM4adna9jVPjL", 1);
+            m_productGuids.Add("+8BEIEjGCq1K8SZLBMJ7/2ootX8+BzDT+OOa/JPJQVtaUHuL1gznyvmUNowfsDAp", 1);
+            m_productGuids.Add("9DjkDWPr5Y3lDXGesDUCxffVwVjBV5LBp1HZJD+ysyRMbJ+WD9A0sPiwrhqambSz", 1);
+            m_productGuids.Add("MruoViBBgeRAzbNtUaoQcL6mx7FWj/pBJn3yxtAutaZXlDHmfkwbGYQNlKYnNPJx", 1);
+            m_productGuids.Add("CuyVLHlC6kpcovwmhtszvNFbqfJ2TzmSZ5pRwD1DMWlt424n2x3QXOkWTf9x3743", 1);
+
+            m_productGuids.Add("dNp7Vy8aLWXDyXo865Kw0NBR2VDDOqk4U0hEytQ/R5UEeIDlw6oG6LDGpflhYXWk", 1);
+            m_productGuids.Add("9FxvzFlurIC6wPHpi1pKunH51ytoSVSYeMB6mw406W8pn2tNmqNwCPGckWubOyAw", 1);
+            m_productGuids.Add("Wrj3hutGuADNg8AqdUZRh/ceFtLpRuobjFETS5JrKPS7deMeOoZLP/z5/sIV0nfP", 1);
+            m_productGuids.Add("G6FZKJ9KWNQuFH4XAsodjUiyqwtVLIhbr/THxNTuq8I5DgEZtwwy5bkF3+qNT36/", 1);
+            m_productGuids.Add("aQRGjqV33W4bVPiw1JZH4FUe7Wkees2kJdbE9A48rOwPxC99zsNMgFJR9obbHlFD", 1);
+            m_productGuids.Add("SY8Cn2AzaaM7cHQcJb3sqRIYo3l5HIm3treRB4x7t6h9UHaIiyy0ZPVYjgE340i4", 1);
+            m_productGuids.Add("ZeOp7dYPQNQWvHTVXj10H3tzE81Asc6XgM5rPQn8FyaK5iQR8mXOo5AYgvZIuuQX", 1);
+            m_productGuids.Add("+vQLu2PnYGT84czbysPLHjzOprobSv68f0vlgYe/cGX6cy4LgidQSyrY1ODuS5Fx", 1);
+            m_productGuids.Add("xFkImy0khdV2KQktJW0cr0dRR7cxpsQ9g2EsGugn8Xgy0ap+8P/Q66yvuoz78ib8", 1);
+            m_productGuids.Add("m3VCFYD0FpvXicqdeOTSCEKAlKfLw0RUfT9uolwBEbijM67EIpi3WapIlJNxChM7", 1);
+            m_productGuids.Add("voZPWCCHj8ADSpXUviwqp1YoZJXKnFjiPNejJISoQ0f+6qXte7n+ecFJ5OTP80bh", 1);
+            m_productGuids.Add("pk/ushhUA1qpUruX1DWYp4tE+behFZ0mgmsqd6dqVCchSbLYHjT/Xu6a9Czg5jlO", 1);
+            m_productGuids.Add("DuOt74fpY5xzEr2PeIXE8SG8Mv0Pq0Z9LpEbl28m0xWj6nf4VEsZdZ6j8xFRXKga", 1);
+            m_productGuids.Add("KfLyuRGPnP/fMuYS4MLrHd8kXktDK16JY/QaPY3xjQWSo+1EEt5osfbfM6VWhBvc", 1);
+            m_productGuids.Add("338no2hl6cfMGwhXmTj9cK4iag8Zhy4NAnp78e2eIrCaeeu6f2MCr7qnO6/KdoRi", 1);
+            m_productGuids.Add("l9BnSAjGDHi0nO2cvChz6zODjVVnl6RIeW4w3DHZaQ/AWPSdIMUbLKV2ZllJydpa", 1);
+            m_productGuids.Add("Y+qCIfYTyj3GROQA/wNxmQVDBWJxsFZQN7BE5lm6ErglSPmVFJdtFqBUwtHR+NGc", 1);
+            m_productGuids.Add("zhl3S25/oEy3GLturptdDXFvtaPqf4SAegWQoDhlqIvpD8aKZlVQz/Mi8NL+xwEU", 1);
+            m_productGuids.Add("U+eMV5X/l29lmlruy+qgr6GcBsJJS6XnEkmcTB1XxAU/SHh7CRbblmUvWP75YaZW", 1);
+            m_productGuids.Add("y9nlMoIX8z4c56UhJ7T5aAm9OzQCTdl72mYnLRoqXH5vhTyFYRf7VFfz5afWNbOK", 1);
+            m_productGuids.Add("dG/B4ETVr+T1z6Vok4crVllBJ1YHahFCPLUsvqQLdVPxnmTYAFAs/ATcxouPhgqq", 1);
+            m_productGuids.Add("fyOcf9DeipVYPIgjlI7FFoNcj/gYff5gYQcjICoqYUyx22V86GW5i4Fbpxwn3xcR", 1);
+            m_productGuids.Add("XoO2wtDPU2ZRKCn1hEpDcXYOEwpR2JaXVfl+BQh0wSvv9Xn0AgH2FqYvVtFo2HEW", 1);
+            m_productGuids.Add("TVf5faurdWR5OcgNWQAdEiEGJjxErP2jE4nIiBm7lwhd7X5Rd96poHLYN9zMewMr", 1);
+            m_productGuids.Add("85IFOR9i3lTpMZHeAgrVZYJ1YrxPK8io5em6KSYpYu2rFXMmJXFnAcg3GEQgrcIs", 1);
+            m_productGuids.Add("+7Q23lcpnn7paQiyNcVzsRngcQC4wKusMCOrr7+os50ymcpRWM10RAX9z8piJcyR", 1);
+            m_productGuids.Add("Up4zXTZM/kdJoEaoOK5kHIpj7lB1O2tfnqhLDgxl1msBARajBRxY3+BPvIFrGA32", 1);
+            m_productGuids.Add("WcBU5UMWuaiV+Ls2UgGX1crzYIDmydij62njwjCcUL4Qk04FpLnfDjtCDrjWVPt6", 1);
+            m_productGuids.Add("w22FD8UUUsVL0Y3E3O1Xw2rem/p5ZBPWu1ZJOw1bow8YE0t2/+R8XW4luC92dl7Y", 1);
+            m_productGuids.Add("n8/w2OTGQN9iD/B/3HGv4xipxd2fF0Lhj+IBgEvY0kWxYJjKCVX3BNP4gk7S39uN", 1);
+            m_productGuids.Add("OuZaZYLWPUS+A+z2SHuZF58HWoHTq6vYWQFA9KDIUQD3NhzATI9AT2DY4f3jbCNf", 1);
+            m_productGuids.Add("oMKCe4c1LZ57WaBkV9BB/tC+vdCq3cAjWea+Z1u04GAqGwBqo1Bjo65vsLXOiP9t", 1);
+            m_productGuids.Add("emQscYbCBGRoquMClYLaSudS2kpBAJbuqMW7TYNKWZurr8KzgeUKT7Kixb2c4xtW", 1);
+
+            m_productGuids.Add("txHKI2Tm4rbSNn/35plmeVRZ82wYkxqdVTyoxvo8kx7mGF13rBpMoIccScImA+U7", 1);
+            m_productGuids.Add("ZkuzrW16kUkigzO2fcDxau+dzNhaMBp7GdYKgBy0jTz0gx6OZ7OwLq3STHnIh64o", 1);
+            m_productGuids.Add("XSdScc+JqtAbV43sbUDsTQuVMnz7xyK38p1ZfWa63nNT8HX6ILzhzTDsS8aSwI6t", 1);
+            m_productGuids.Add("M6MahI6ViG5fHN3D0Ip7YX+RxuiQcw+TnilgDgaigejHoac1jT7iKjGU4tqjZpOe", 1);
+            m_productGuids.Add("Tzw0z3ZzmR3aeorlSbK5BaqMP6gJG40uEnR4lyaaLr6PxK/mir9HZLqI9HjgAp8T", 1);
+            m_productGuids.Add("Z3UKcOW/f1lCRCU9N+Rd/mgqeee/Q7Q8D4PmJwYEJjHleBkosIEf4mFICCDluhuv", 1);
+            m_productGuids.Add("xgk+nFqyTlw8hRWS9pRd9h/QIYCsjVxlfw3j1YQLVe11I8MDcxM5bpirmPqdC23n", 1);
+            m_productGuids.Add("zqWU/OL6qrsk0JFFDqjp64t1VfGGY0qcEoiYAr4ltEh7buTSWr0OrJgOk+MQsSMO", 1);
+            m_productGuids.Add("6wdQqn15p/hN9Ii0eSdU6NXRQKe1lRlB4Dg3002i6Ya8xgHURniKBkNcTDmjls/T", 1);
+            m_productGuids.Add("RtT6TgD4U6LWU9732tvak1jB2VIim8qhfZnmN5udv0//Tf8kpKUKNf+RdzC8LfET", 1);
+
+            m_productGuids.Add("2cd/dPFJjasfjQ6aoJdA4jUaa4q4mk4QRamehmYtCWJyCaY097ltBLUJlaijC4oP", 1);
+            m_productGuids.Add("AlonCBVsFuwXCzrtHo8ic1cpuU947vEC+afyAVKbHSm/e6y5VWnWKC49ewDUiSeA", 1);
+            m_productGuids.Add("ZUrRYftV7Kb5AUqbKl3pBVCp7TnDwkE9R0Dpb9TEBkdz+8+xsqBVluHutmMO63X0", 1);
+            m_productGuids.Add("iZRFoRu6dhuwlWgMzTx0miUlalQxWIC7Fm366vnlrY8b73GXLsYCxnEB9PpoAWzp", 1);
+            m_productGuids.Add("LsBCIaCRkUP7aczl+cPx82P3B0lqd+NuGFeRN5JEoNfYfilnDat07LQpwgLdoonk", 1);
+            m_productGuids.Add("eAkKVgfSESym903WQUfgAmOJoklJBtg3JMa+DnM3Kf/WRA9ku98c1soN7TeDaHh0", 1);
+            m_productGuids.Add("0nmP3ekkNgmksFw3l/l8u3mvcMZMk+/PiJr3cbwLrsAJBZFCUzqRaY1W9AsCbJZt", 1);
+            m_productGuids.Add("0Zr/rVQxcFDzvGV61D0+2oFN++zKKPfa2JyJPoNNJW6aNF2KHw3tZr45oLoK0Y5y", 1);
+            m_productGuids.Add("qyX9jYey0GtXfja7X77GJQhLugrjKI0E4NLLqiiDCv2GbKFIxFitcPna0sU81PCC", 1);
+            m_productGuids.Add("BrbUkhzGaTrjqOtMKfzhsRpvttNJT3xVhcqFZOCyvu29D/fpwp5D0AfyalB7+sv4", 1);
+
+            m_productGuids.Add("n2OQbCgkNfyq8Y2ytHcJV4WcbvIIIoJvTavRsyhLGlptU9ttk0+gU7o+YMJuSWUS", 1);
+            m_productGuids.Add("fj/Rkt4Abw4RoTvBvfygtBanTywDGbAVXbESoDhcJroTHONXXIUFf1KpEbOkDb0X", 1);
+            m_productGuids.Add("oi/YZtJLRTZVDkyJo/vyDrGL0hUgbCayAmOlFWDJWlOszMIM69VlGpMNqh6r3MQ6", 1);
+            m_productGuids.Add("Dk80f/ePVqR+oCKSj3gXfHlwqpgW3tz0Te74vhpwplz+4396cpG0M6rFFNMyvxh2", 1);
+            m_productGuids.Add("T7sbJuKYto/gnUX+ySP4h6MzZWlYylUxOQAUktuWwMdeSn/eIlY/0RKQmAIQ98f6", 1);
+            m_productGuids.Add("GYuY0paw15LOpLBPVZdWzeqSxSqYvfr6vTgEtIJnOR56kNHGesKWywlyyfE1vbmC", 1);
+            m_productGuids.Add("Qr5q2Pz6X1IUe5Xls5+mDqwgeLJOUJv4a61TguDDLRAqyGh7gV/PFpw7rcYA5+dI", 1);
+            m_productGuids.Add("C/eC8nHEGADv1ly87wgaXKPfcdMD9mEKas6Bodiebc6JJlWN0jlDqmbZeraY1llG", 1);
+            m_productGuids.Add("dJO47rO5URNsfIJn+5IFM329fb4HdJBCJ0cCq1oW0u1sI6SU95O2ONsPQFJ8IbzN", 1);
+            m_productGuids.Add("kroUrmCyWkO99g2BavAdkoU1bhS+oItZkIba79SEexyOp7bYHYl5cQGCQzM+4C1u", 1);
+            m_productGuids.Add("6UkxzJVnPlcQZqbJt8yhtK7qzw4k+mGOq3FO8p0lHbsj8GO1EpQRWMNqrzwVbOPk", 1);
+            m_productGuids.Add("cTjWzwpK9A45WL6o1Q7XVkg1RdvT3nUpprHorWVuQghpHcZDx8r7kBP4SciCogJC", 1);
+
+            m_productGuids.Add("BfjJhRaTVVDq8Fr3cEais5wg1KpfG1YkwEXp773IAdZJN33xftmQ01XFtb37g+/v", 1);
+            m_productGuids.Add("9Gcus4LF/6Jjxzb8we8YfHEyDvlcyO4VctOubwRbH5GBcEE2fTIMmxxhL2irYZe7", 1);
+            m_productGuids.Add("M8EkBFPghtM19+p2M0c0QphUGtrxob6PFEoizOD0Q492JsnJtvVPB/S5D2U9YJ19", 1);
+            m_productGuids.Add("IrGee2rgCKSPBjqRBr8k5z1qOWfpxDWUtTBheWvX8tM/h9FX8kqbNjJlQMb4mIiK", 1);
+            m_productGuids.Add("Udcr489Ig/qcOucFCGOKNmNsU7XNMXLaimkFfDPsOms+1e3tErgFSFEIhQfJnHkE", 1);
+            m_productGuids.Add("OFG+vkGcS84uT9cpGRi/ZKQLvxi//U7N+fI+AXo+ddDA/C7KB9rt5nX41UWGf6UA", 1);
+            m_productGuids.Add("qmE0vk/RFf2sRcj2UqwBFZ8k2IX6uQdcg+qYDx90NH6CyXiLn/YDGh3HGXiA0zYP", 1);
+            m_productGuids.Add("8OQodJDVxFIGhWGJXb2lPsJ+F4BreX+6RhPj0zmp/1hsRPsGcGUB6JgULFNotviM", 1);
+            m_productGuids.Add("jYCGRpzj6p2deN81d6YvpRM+wzmTaWFr20FPioX/SzdfnHXYnNdXkJ0Ch48yr+rG", 1);
+            m_productGuids.Add("G79nT5MffP6VMZQldtyx8qVoKbfQ/2fEyH14eLX0epGvs781YZqGDUMxbaYaqhhh", 1);
+            m_productGuids.Add("sHGgL3M1Q2psrrtrl5noUxOwqc+zA8cFBDj6XLaGAwyY+DruydkADoTAqtkK456H", 1);
+            m_productGuids.Add("hk0KlpshW2BKG3TKS1p364WXFeGB11K5QXRYB187CAUhONhstOGMMVTYWlwtf2/a", 1);
+            m_productGuids.Add("7gBvP0XPGij4xWGDRacKJG1BFBMWkiNwBcp6jVoQ/wRpcuOgEDsbvzFkRXGpwg2e", 1);
+            m_productGuids.Add("yWbdTDyru6FM3IAaC6FsjZtTiw44ajh2qBlwGdhSAhYf+HpMThgPIVyB6lC/sKLD", 1);
+            m_productGuids.Add("Y/epIWogepi9kzen8nf3NW3rjaX6TRwYwul/DwW7mmSBLiVpVVO1Jvn2yOUwqxv5", 1);
+            m_productGuids.Add("V1/CPuDIiIZR4uoOzCs+r15hamDgyEHYdi9a5SHNdKDk4RIM/fmX5zOymOs2bIZf", 1);
+            m_productGuids.Add("0KVTaDx0S2sk2IkA/Kyx1UYhDNXMR8ComFN8//LG0EajFSaM3XzOcqixFldI6hSe", 1);
+            m_productGuids.Add("BdUHcNNyc1J6OZxmLV4HorfbN3JpaA7GyWd1rX22B+/FARYF4Tm76zMwa+WGv4mM", 1);
+            m_productGuids.Add("Lvqq6keVkoLoRSEAlMr9oRK25FSHl6iIoLYBnLK0HDpY6wzx7gDpvI5cK4RcyWsk", 1);
+            m_productGuids.Add("wdZ7/qWWU89L/KUqLn65S9yi/UCL5egC8Rlq2Ni5WPizzQnegjaw5MjRPP5X36uC", 1);
+            m_productGuids.Add("bfAl4HxpdO8C2WPbMDU25UyOCn01yuFTsVDoF6C2qKGlW32xMK9r5h6W2S4SeYZs", 1);
+            m_productGuids.Add("0c7gFif2gxPp3jBHWSsBE2M9GKwgz8GyCHspQQyKpLcAcLXQatJZIXPzy+GqPL24", 1);
+
+            m_productGuids.Add("/oA+svqr5gELOXbxcCkIdKkv/UWiPG6abyxQDoZOnxcKVdWcZYHomfRdECTYAMQs", 1);
+            m_productGuids.Add("p/xjv/vDDJ2VxKLbK8B9ymIZYks6epYPyo6C85fsRkMw/MiaFSwgKOJE+TI7ILDN", 1);
+            m_productGuids.Add("+/EkFFo4xn7PxmfRb1RZzcg2nJdxxgdWujTN0bPG3vZcUhaw7Gp+Mi7LOsX32ltm", 1);
+            m_productGuids.Add("vCfa9LSHakz1Yq3wOmP44GAybLSdNaooyX4ET19SH6e5orhuv87i50YbS1hWY9ja", 1);
+            m_productGuids.Add("VSTdkRKM89946alSjom9PppgWI3WWqFzInY5Z09V3B/VWwgabhQp3JrFZpSD+VwJ", 1);
+            m_productGuids.Add("yEWffFuwrlP2wAbBhEfEQenCZY8Ivpb1Hr/7PW3NVseahXOz8T9/E+5hMyQ5+0ad", 1);
+            m_productGuids.Add("At3yhdXbh/v9bK6UDMMxzy9aeUSyMpj3ZFO/if3Sju6le1kIzAUaFh9EK4HhWmNf", 1);
+            m_productGuids.Add("b1aVjux1taExxjmGjhcEJwV6dcG1IcJtJOZ2pgvkcIFg9JcFyxalNmzkCHsAreW0", 1);
+            m_productGuids.Add("BAkX9d4EkGmkCXQbraCyj3iE0oNeJW/uJHz+glNCFA7Vpy0zzVceKFzOt6QlY7Pd", 1);
+            m_productGuids.Add("tGJ8mn83OetPfsIclHJ3glxPYjb48tRVx/x483Y+EqOG4ABM2FSS8nuHLCVBjyGI", 1);
+
+            m_productGuids.Add("BVVi3rdkqjitEblBGforrxyQvXZFcfV1Ro+PAcCrbwG5bBGmyR3J1itpdzu88kRy", 1);
+            m_productGuids.Add("is/zuP9A/1y+p1imJ+P3dCl6g+iZxD4EeCPOPZKtnCkZ1cTlRXBrzbeemjkndx+7", 1);
+            m_productGuids.Add("BRpjvBUTvbmnEweQPCWTl9FCoD+xSGLqUvlO0QfVsSokzvlIVp9RNdG0QGF2HRa+", 1);
+            m_productGuids.Add("eZH3qyWRuegmKUSTrFxWzBI7kBLzehA8g/XKD8zZIEO+GH7uHpzVqkJsGONJDMrP", 1);
+            m_productGuids.Add("DorfWdT8GOtM+1o9oIg4TypiAdkGsemeVh1qG/F2chWIlkZYtrS7gc77uDT51Rso", 1);
+            m_productGuids.Add("BetNLC0LByegF4t9xboS4v8DR4gHtS4xjS2WFetcKB7icdFxbp1jn7TfaeBW4q8u", 1);
+            m_productGuids.Add("yOMHP2s7/hjp8MCUWphiO2A+SwmLT9o+3HLnw7rcJfYIssQHwl19rcN2BpmPLNBJ", 1);
+            m_productGuids.Add("BHSFi7PnxviUC06VVBSjQDz7Ii+o0zkR9t2vKSGvN36UJp4Ed2rm7mSWQw6UAXwW", 1);
+            m_productGuids.Add("p4mqN2GK+CPsJQun4M/wN8HT2Sj7RD1lItqBPGAIfVadyF7gjGTi4u+HCseIZyTa", 1);
+            m_productGuids.Add("Kfygvl0mn5lhMAFIYFl/f6RkpFplPYEtRmcVZCPoHOCczjM3WiH9gtfX9xkf2qiC", 1);
+
+            m_productGuids.Add("YJRpnLUNYwRM8ibRb72so5yIG47l0XM5XszKZZVB6yo/tBVWLgm2J8mmTKhrOxa7", 1);
+            m_productGuids.Add("Sl3SyDgYi2JzZxeV+EE+b4NmvRbpa2+P+TyLGl4YHD+AiVaSH11CPH1jqInMnU7f", 1);
+            m_productGuids.Add("VdgiHpItJx/j+8e+u6OUkWUSNKWZAuTsBXiP9DiTu4Ak1NaPbtOWmDacgsvq46wP", 1);
+            m_productGuids.Add("L3g11M8uoM5XgcdHPcneEEiHhJrS4XfbRmFqYdVpqQ7hsPWHsYbk1Sz85yioRmPC", 1);
+            m_productGuids.Add("xJnxP1PU9LD2JeK9DmYEdW6SYKOArOa9n/14J9AQ8Hi7ZLa3pemBPyohpIsot4u5", 1);
+            m_productGuids.Add("DtOEB4JC2XuZhu34NKxH0BeBv2a57t2oEKSypRd740UslBaVPoAEWG1EpjnTj9JI", 1);
+            m_productGuids.Add("PJtOrTIZKTdCImBXyfy80dnHF8s+xrx1/zTSq5sA8cTDCde266re74GkMVizT84j", 1);
+            m_productGuids.Add("Nozmi6rV1EgtW1GOhWVRuXyPm+Jy62dlI+meu5asC2V512N6/1kl5PE0wc7DQBSc", 1);
+            m_productGuids.Add("zuebA9QQURkd088EJb9/8M4K+82s7XDCAjAJsyeRzCXOC1TQf2UvuJm/nGH5YrmT", 1);
+            m_productGuids.Add("RqSvo20oNMIMcimikYfMVIl8rkhH+1+5or+pqxN3uSFgqRlsVNAd+8Mbj4VI21hH", 1);
+
+            m_productGuids.Add("kFNCtlQjr0+0FrW4ip05PIN2tWQh2sM47EYRWyG3TsW6dAs5v3j3svLvIKgpSkNR", 1);
+            m_productGuids.Add("+dwfJ/08iHL0dnAOnerXz4xr7frwlgd/LBv89XUYgm4iDXXvoZoxh8h1KOSq/dSL", 1);
+            m_productGuids.Add("81ufvay4Z1N27iBqcz35k39xh+TzgQISvujEfQNMko9wsk359/5/apDoRKkFrs8B", 1);
+            m_productGuids.Add("ZqHuMwEbeufU9h65jKzpeboxIAo+uUeLLdmxp6hgbhZTu+c+eaYR8gFJ5bfkmQsu", 1);
+            m_productGuids.Add("aqdJf8S7I1rVHEJI5Zkz9rSeeR84sT3V+LhUT39q5ezzjBPQAQTlnKCmJnRNH53H", 1);
+            m_productGuids.Add("JT/YT+8ZmuryPGnnEPgIrMTjy7WM+TLoCQvxPsOEok1RhzToDEAH+38KO7jSb42p", 1);
+            m_productGuids.Add("ssYesxPvOzK9KZQR2eYEL2AF7hlJoYxzIpjYT/xLxoerR9mx54BaRnuy9ajbT9xu", 1);
+            m_productGuids.Add("YARCJQkxhd9iNRdWO69e9NYxZZEKUJWchc0Uk2Abzx8452Vlhl+MX0OxExmnikQy", 1);
+            m_productGuids.Add("vL1oVZ8GxmlkhzPRjllr+fd3mQN9ySQxN2wEeH1WeXp1L2loziCv2SQWNg8jCXp8", 1);
+            m_productGuids.Add("1tYWzoAOC8E9ReyUAFqX+3nmuYeDjJbyU37SChKGGAPrjUvMw4CwoySrNOYSqIII", 1);
+
+            m_productGuids.Add("tye00ZC7h2tDQJTwlJq7TDBo7JI4kMlO3HM8u4G6vqzpZKKmgWsY9awOSTCdBDEX", 1);
+            m_productGuids.Add("yPOt/S5UK5tS8JqwUzy9N43NvhIe9dbJZxofyX4S1a6npsMq+Y4c9Ay9FK/PRHLj", 1);
+            m_productGuids.Add("U6v9gT1h/s74lgYWNWPxRkWJasz0yO7ieNsLK9r6Slxvh7WOlpDp3oRmMdSKvu+U", 1);
+            m_productGuids.Add("wjdvOsIsKfKMCQrF0/GWDAVaochKGgK9NHV7kus1FBAbVQRt+wmOSYmc9sXUgRl/", 1);
+            m_productGuids.Add("PPt74j7jfXdkb0Ou7MFFwD7C9DhLjA1fHO/mmbPe+40hBFEScxJPGK83PWbFW1ky", 1);
+            m_productGuids.Add("4o+V6IsjHqWU2P229BTMY+i+BsivR12dNakCpNoLO7r5PL9pVU1qvDe3gtOq7uwH", 1);
+            m_productGuids.Add("ga4K7nZyhAK+BXPSnyoGTgA2CuxOmzI8YIM7xpFZxiNjM+euh3MIEZMagq5BLl0+", 1);
+            m_productGuids.Add("F+4gWaP6GEcK9VLS6GemE3qhSHKjBsy2sjRF4+yWZGVYxOK4h/+p3YzixCvH/31N", 1);
+            m_productGuids.Add("uEboho58hoT6pwQjFEG1Bm7+D1JAbhDBnCErj+MvPWvZp0pqqNvRqS9J7gR6XWIa", 1);
+            m_productGuids.Add("szdhkvWiVISlBjTKloqxMks1uKZfSWagTePCTLqDplCzWll1dOxw5uK/hecCEtrQ", 1);
+
+            m_productGuids.Add("GI5AFlJf2a/RbhSRzi3WTNZoSA5x/CcgEYQr8ni/p8EWi8NW2BeNIlgnImYvfYEL", 1);
+            m_productGuids.Add("5DyZdxIKULI4hGVTxpmK+J//Y02PaHoHhDMJf/YP+LyH89L6q+Pvv6lKdPk4uTN5", 1);
+            m_productGuids.Add("8bqLwv1Eb0QqzN1hn3Tb0q5duNGFnitWs5qJI+iasAde/SH6fl2weWfPi18YGcbD", 1);
+            m_productGuids.Add("TuUpf1HBUCdcjAkPUvFSMFalu5B5w211RR7zWqaxBBZC90vgUZhBkftme3j4HOdE", 1);
+            m_productGuids.Add("bvGWr0iwalf3R6KG/KDsmIJ0PBJkmI2LrvN4LzrP8W32DZ8Ndktmxk3Wzmp+m2Gf", 1);
+            m_productGuids.Add("++926LZqGAIewag7xHWjAsYIKrUbzWcjnTnRNjMWAcwSg1icLZXeOqR/xvQdcwdw", 1);
+            m_productGuids.Add("QZmfUMTR8Ijprajwm3VQKy1N1j4p0JWrT1vNI2g38ym6DFTIcF+1l/mj+//j7dhK", 1);
+            m_productGuids.Add("SutPnm2iEd7adgk29Ccm3vZCP3ArkSf/qNn4Rz73CG+AF+VPriaDNIVrfCjc5ab4", 1);
+            m_productGuids.Add("3cVl2hJg9WRXMhSCSpymyp18MrproS8PetefUP+RLhj47suOrSRu4ET18/5rWO5p", 1);
+            m_productGuids.Add("3jtYrlrIEd7W9Gov114Pg6g0ZR+uXCZnReRUAMHWoJlyfu3iaXn9jHRiIISiwIiQ", 1);
+
+            m_productGuids.Add("ynh+Mh08s9Zmo6q51++3UlWivtaYv6gmpVtTxsPaP3MswpsOMYH1AR3oBK64soIc", 1);
+            m_productGuids.Add("gBuIlsdrQo907KNpH9rwOPu1sjXGBoGWNHTcJnwOVDXvvy5JGs1fwRK2OPfPTxij", 1);
+            m_productGuids.Add("xw7p3zCjbobZDF5ZFYZNDKZ94Riz9KmfYdMGe8YtsYNRWrp65M5csWgZr17Yx2rt", 1);
+            m_productGuids.Add("lKqHtOP5EZxQ0VNww6XvdRbusz3bF3xww4Zx32lCjxkSpoX0wX6gqAyjWWsAOHMn", 1);
+            m_productGuids.Add("dM9t/3fwDkDl27yvvmtZFxH0bwoC0AF2SOcyDI0k9LomNBHNPalx56WaGO6kRTNY", 1);
+            m_productGuids.Add("HxuEe6mjLRQav2RmMmLsNbQoD+t8Iu7tSqGM5RxRBfT787J7q+VBSTbwI6Op9Nxb", 1);
+            m_productGuids.Add("WIEQat9Z0JPEBvWD40rEQwkuUbjyKHsGCER4iqo8qT3sP43H5F1bf9kT8XUFN6S1", 1);
+            m_productGuids.Add("7Ln69ygkuSMFhWkKX0e8Vr6Fv4QhO2HCoQeB71f+kMVTcynJpNTcatv5Xk97fQ+Q", 1);
+            m_productGuids.Add("E+yuJ1M/JVg7fxq2DyyA8j0gkTnDJUIOVuOVZOeAChuddWOoJU02cqR6z5BWoMiL", 1);
+            m_productGuids.Add("+tivgzsGHmErsDwmdfCo49DM90M1KJ3vl0tCmGvAstqsEaI4sKi3YR4z/RWcpNNt", 1);
+
+            m_productGuids.Add("VJCKSTFIwkylhNk22Y70sp3Hq4G1ASdLie980BYSva2Ui/opoVTgm7632Uhmo9Ta", 1);
+            m_productGuids.Add("Hk54P57idMJbapae/7xXv6GVf3IhjHIjFeOWpXLGlkp8GtHW59hRvH7nM9QdnLVE", 1);
+            m_productGuids.Add("M4LL3RsQG5TE3Tin1FMTYDjzk1iNBXlHDg58V3F+pBhI/Op8AMRRbM5g1u3gcSNm", 1);
+            m_productGuids.Add("L/PLA7QW7bmwd0Coukh3YnjAdbMBbBBVOFkcDjfpCdxZ3OGf1/ME3DFQz+kalwgu", 1);
+            m_productGuids.Add("wywhnpFLZ7RfrcDxXXFXEYd8G92+jPueGmPOcobwnVtAbdcdkuy6ulG701RcmAqD", 1);
+            m_productGuids.Add("0M7xnl6cT7SN+diL1CymiUhPvNIe1r3oRpDrZ3zzSEvprYDTRO5jSPugDGs2KGwd", 1);
+            m_productGuids.Add("NPpMaNGfgDPs6TCG4sZAOFGk8pGVj7N1EEjkr+YesESa1wQLOPYYH3ktobp2pzoK", 1);
+            m_productGuids.Add("B9Xnc5WK1X6DQ0poJtVMbZiJsE2a5nlsyxZdcJJm8m5ZbZ5XuV3QLpx16m2kyM3x", 1);
+            m_productGuids.Add("N5/AS+B6a6d+vrWcjAwMlWcH/NHgmRV4BSyKoVVXFNNhVWipCOSmqm4k6EjfMcR3", 1);
+            m_productGuids.Add("5m7Zyt6Q5qovhdkmq/KAHFhscHiLOFombC9ZVPmrvxMmXaEMK/HaA6CE4cOhfI/B", 1);
+
+            m_productGuids.Add("NPeKpAjMuc4aArvckEv1WbH6ev7rrrYi8zGAZO+fS8GrgzVvGOjW5wQxy1D3Ic/5", 1);
+            m_productGuids.Add("6PjzBWFyp5I2X1uqZWTlCvmUfWekSh4fWuT++RNPJbTW6qWb632yMgqDMn9Juitk", 1);
+            m_productGuids.Add("dRzXRA8B1KGkq9ZKeLOsJRHY9GeAd0XSFeeyMv/II3RInU07AP3j8M3150VdiPSM", 1);
+            m_productGuids.Add("xAZrcb9Nr6lsdYnICKBVmnYlZX1U+0soXIwzFALnyIX+JsfEU5vO3yWxorlBmm/I", 1);
+            m_productGuids.Add("DQDN692t6Clx0VCLbECQDv1i/q2NnYKwtRNKl55599ntQ24smjtQXK6Nyh+rT8xm", 1);
+            m_productGuids.Add("7kSQXpoKtNwxQbutnz6H7W2/DoTaGfvnGsTdMn/w+9DJB3x8kzjYwE99k2/u1V1a", 1);
+            m_productGuids.Add("fScbu/JoeN29Zx/a89LUE3h6xcKeDhwnvqq61KwkQcYQDm6V5Tp2oupwAq0h3XgG", 1);
+            m_productGuids.Add("srDvXPN/AcdQJ72vZeGzm1Y7834iwM9kyvIyrRkkYluA1rbOLP8QSqemXgY9IW/S", 1);
+            m_productGuids.Add("Jcj/QgKwjmwy1dmGZ+MEJbvl7PpgTM0izffCkyhP0z8xbchf3rIU3LbbiMXvk1CB", 1);
+            m_productGuids.Add("6tteyLMA068m44jWesbsESy0O4ICzKhjqzNu+QUIbE31T53WgbzNAj6hI0Q+Xwkh", 1);
+
+            m_productGuids.Add("ugORSaWnPrrS9JBVu0qedr7RNa9QKWZ7Bcit2fOIFuD95GtNrJo807GdbZV/DS8V", 1);
+            m_productGuids.Add("pfQbA8PZ046UEboxsEJbjUvp/enP6jL2VL1a2s4AeV6XfmaYtL4540dIsLPNjz6P", 1);
+            m_productGuids.Add("kgQ1K8JqeKBVJgKy5OTBYWEJAOu/ZND2HGIHcZxByWVPhJq1HtN6o5sV3FVmiw+g", 1);
+            m_productGuids.Add("eEH8Kr+vYLb/hO9Suu98/ZxJcAPvGfFu1dHDiZZ8Gh3x2ytCJyQnSK7ma7Sw92M3", 1);
+            m_productGuids.Add("+udZHPJYB+sT4T06YG6XQzVvzAneGScU4K3hmIwoSA3yHNEnQp1X9KSJ/2oaoxpU", 1);
+            m_productGuids.Add("eCTkTT3VglrKxK/acYZQKENvP+jmdvxF7LFAwvpgx/R9luKBR+PLKGMCZ9OaiZBI", 1);
+            m_productGuids.Add("jv2iPvZZL3X2K8lNfzoNdvJvOvsFtqNWxstClaDdw68Ohn+y1CROEDalZ3h6b+G6", 1);
+            m_productGuids.Add("8UBoypWQ0/IaEQD2hZmHLkJadIEf0YSfu5sZ9vzAqWAYEJB3f7gnIBxfhENjLxfo", 1);
+            m_productGuids.Add("dF09+9LNWUkwFLl1wr/kb0EYyTOnY/A1V/XG6zuLqviwu+RuwRMrVb25MSJMbRd7", 1);
+            m_productGuids.Add("IkgrUfPPVRgCXhX6Nsa9APLkrvutBQDxeupHBoJXWrbaE1O/U6clipoQGrOdeqZf", 1);
+
+            m_productGuids.Add("rQrG1mhF+HZDmU2KxGVQs+MhdTfUmmX9UslmI3whaxWKc4SQPjY5jBEOHjr9R4oD", 1);
+            m_productGuids.Add("sr+PGmXi0uaB0f8QHB7UQ0uhmMSsRgtUg4OD3PgDa/OhY4h8UDbuvTu7+iHHN5mi", 1);
+            m_productGuids.Add("nWcfioCVqx8M1aTS+pTZQEDl8jJoEw4jMZDbvShXpTnOcN5tXmVXuReAAgBZqNQF", 1);
+            m_productGuids.Add("ur+Qsr+WF0BrwY4JIG8mP2M1vzij+e0PLyqnrVLm1D/OGqW0gBIT+IHwQfcmbEv0", 1);
+            m_productGuids.Add("H5yuW4tnGbE6GwKgwmn+hL/62CrGUxQIc1tbJoMgocVTx8ouqVHMuALEij0AhJoz", 1);
+            m_productGuids.Add("75oltlPHD8O+oOuPhhhkE2tNIj4zdx5hRHAY0IhsnIGUTk0/jbyo4MHUVduBilmh", 1);
+            m_productGuids.Add("Gjuf5agPIRyKCVzfnKQecorO5MbeLdiHdlXOiE2JHypyZEppKb4cJppv5frzHk5c", 1);
+            m_productGuids.Add("npVU76HdPd+qtdf0m1gZYQxFzs1iBhs8mlX711ksjT/aYPWaGfe5yPLbX18fikgG", 1);
+            m_productGuids.Add("xWghLz+47IC9w8wxamkqVCg2uGKf8JD86m9/s+HQatnc4LDhzOI7vUV/CIthbKr/", 1);
+            m_productGuids.Add("qTnxuax4zMvppV6IxaP8lrFCnfAMHJqYNj7PTr7y42iYCFLgB9RbYU+/k60ZZfbu", 1);
+
+            m_productGuids.Add("4fV+eCdnDpNzzClOxs74yiACWWkhTUBmm6c3DIQr94KuIDP27osw/fb8A8baKrej", 1);
+            m_productGuids.Add("J1S1KHjc3LMWI5i6TpZXl7CcF+6g1+hykKdx3Qbpyjpm3IOtQwvteRa1v4NhbZgE", 1);
+            m_productGuids.Add("FrFrUjgygt5duz9lx5wIwlFrOg5xxfsRKjqW0VPu3rIHH9Ccmhhorbw9DID3sbUi", 1);
+            m_productGuids.Add("+lpshslEzhONgryX4Gu1Z9UNW8N9QKaJTGT50XSt1LJLFEsbxIIguveXCBJ9CLS7", 1);
+            m_productGuids.Add("ut0c4o0sHUUCuz8UlfOwJW5B6cqPLJbXtB40rZsWFCQ9dSBti91+u0eTRcxz1CSJ", 1);
+            m_productGuids.Add("1ibstw7VeQN5WQSboGcen2Cc4X7KlkqJHJCZFz03nQekn8/0FNCseA9v1b6OzTqR", 1);
+            m_productGuids.Add("2kSCAqGqfpTCX0qx05TXcnNO9P+g4xmzB0D5+zqMk9BdDKtoXGDNkJHSnuy6eaPG", 1);
+            m_productGuids.Add("vmSJ0gSOw/d6kzwzSewdmFkj2kMP2PNVZg51exhmOz84TLxHyuUyEp1Cc2J2BVka", 1);
+            m_productGuids.Add("EFF2YDfR5oOuHWEGNiPq0VXAIv37VpZwQZtHFW9y6hJx1kBF92dFfelewkTkkQZY", 1);
+            m_productGuids.Add("N5gP5Qtd0bvyi8GYXTYTl+0/70ZfE13+MgJQaGpvMJdDnMW7WD7NBg/QKeJJaq4G", 1);
+
+            m_productGuids.Add("xHp0/dOiHEgNi9gxbPSX9e0D5mM/TS8bKFIi1xaQw9eo2aY/hF3k5bQdnA+cAnAV", 1);
+            m_productGuids.Add("9xbIzcJ1alnUoDKG1Q1sCssUlWAKi62zXXRZrGqVpMWN8daKpDjIO+c+EbjoUyan", 1);
+            m_productGuids.Add("7lahns01+ULmwfU/tUAK12srO0NwVQcVed34jy9aEv3VqFCKeWo6qZu5ov7W/sH4", 1);
+            m_productGuids.Add("IYgPJvZvMPC2SfSjD9rJlQI2OqZsL5ZCagYyUw0onejzlnQiDOKh8qzY935lyiLe", 1);
+            m_productGuids.Add("lVpqQh6bEL5O4rXnnpCqZMmW9cmnbA1nsXsm3ORxZYV2/Yv24QaD1ySWH8dz39CX", 1);
+            m_productGuids.Add("qDNri1NWyEo5wg56VGWEuzX5pQJMk1foxtrqujGR9Uew11StuHSQyJeCCluNti1x", 1);
+            m_productGuids.Add("vSQxmZvIIzWtXGVCLbWyBZj+UbWrYoIg4VZdh0aLvaXrc6zxJzNpnv04Mu/jW+qD", 1);
+            m_productGuids.Add("BU3Bctp5BpzZ3mJ1GObhoBkVfQeY7co70M15NRub0KxUNM2zCwCeKrVcCBwchvuB", 1);
+            m_productGuids.Add("k5XusZAOLKTAb0G42tsBOSloxZDs1yMMsyE6hXltnO0gn0LwVK/wjWb8hjWuUSR3", 1);
+            m_productGuids.Add("PEgravdEKjLDl7Goa+rgiNv/R00j9nmnyv0I6uL3ZEWi64rDDVore2FfbBJ529Hs", 1);
+            m_productGuids.Add("f5PFMF5NYuu4jc3/mKxGOIW5OoRW3Hjb7EmDVEcCiD++gZtwP+9Avdnk+zWTGHJY", 1);
+            m_productGuids.Add("3wU4sR5gJ9mfhG5nPif7r8hx1vt9Xe17qWf4947ID77w+qQqAx+u4Yv1KoskaqEq", 1);
+            m_productGuids.Add("miXQPO8CRIOrmDMd8du6WzX09mYHjsRuO3mol8PLvmYHCn8pl8pNmjgx6GFa46jk", 1);
+            m_productGuids.Add("HVAbIHJqAcs18xBemye78gHsaLAuCzqg4rDd2Tm9ki+M4TUKRR6imAeIfIIKsPQh", 1);
+            m_productGuids.Add("a9o2jS0HNNoNMMA99QvdXCGO359vhpBFUXiGukSPun06F5jJdCCEmV0rR+g6Vmam", 1);
+            m_productGuids.Add("RlrGniaBR540mL09RVxtVmfjuc37v4+MzTq/JJE4MIG+UcGd/rYyOl2tRhWQDRBH", 1);
+            m_productGuids.Add("6ibsIXbUL8J14K4B8q1YAbWjqUoI3BTD74TdlmolqzHrWuKR5JG0/ymyht42R58b", 1);
+            m_productGuids.Add("vXMQJ/dpvdpdVIsdTxYpk8hixe0d/FM5H7Q8K71hmI+2lEENP+J2ku9Q7sVdWIrN", 1);
+            m_productGuids.Add("OagQgCr8olKcIPD/KrWQMnbkqjyiloHib5jf5sDvJyhUyvU01JPa4JN1hajmLVhe", 1);
+            m_productGuids.Add("vBMyU6KehovNeww5soDBBA3m+KjBEYqCHqaA3R9f0u3JfS4fipJ7ZvrbpeBzK8uJ", 1);
+            m_productGuids.Add("sK2kgmGB4nhgEOD3ofxCsWKk9hiW0bopT//zK7JqHdJBWbhEKZmCousrCPCpjdti", 1);
+            m_productGuids.Add("f0PBFtXlS84j2jjGb8HAfSZ+ojnEGPbU2t+mrFjNJbTFOxYHtbjigxlC/bZI4kXh", 1);
+            m_productGuids.Add("CBwvrA3yvbV2PSBe1/mLGICOP++IMQ4j7Q9KM0DtgjDr/CNfAiCGkvs8iRwCKUUo", 1);
+            m_productGuids.Add("j/2F+I/4DmIaqLeByHfpyFjD7DxXwBdLuo7w37I24knQ/by2Kn7HURW8CSNjTMjC", 1);
+            m_productGuids.Add("kzVNs5BkYxxCrAXjckbVefYd8q3+l2MYivMB/yAvjvJPVrFjXDUhuLjuVbuPTKx/", 1);
+            m_productGuids.Add("T/j9k+raCyHOsoy1T8nxfYXQp15hhIoVCR+0TYDymGJSIkgQ/PRsuuPGOVUHRWit", 1);
+
+            m_productGuids.Add("9Y+9tlYj6SFa7HEp7VK6CScyjcTGvaI1Pmvy/qeqtysAo2ZGksOKrPQyc2PpZCdr", 1);
+            m_productGuids.Add("z6/HlgpFNncWosG2amiN3r4ZMP/z5hSlPWIna/2vUFgwtkQ6yj3rvi4MzHtXT2Ll", 1);
+            m_productGuids.Add("alqS3dOf6BgJhNQFcvStC6skEb3B74JaZ7KCEGQggFscmJlk9A9wa45ultZvf6LI", 1);
+            m_productGuids.Add("om6lFU0HKECfCmeWDETN0oa2RaZ4//uRmSzSTgFeqYshDa6Du1AmHvfFhZ3MXP8/", 1);
+            m_productGuids.Add("GGj6R4indI948YKfb2Ksd59xxBIgWyrCbTIjXcBvgevnGzBH4JiubMRXh7+B8liF", 1);
+            m_productGuids.Add("WTQjFqpsKHo5S/Cp/vBfCS8adbXFE5Vacod1zvjhkV9mnYfAhx16gCxjiOL7+c5U", 1);
+            m_productGuids.Add("M8vfbswmBrWVLtH4DMzxtZ+MemQ7+w0LT+RSTgLs8Ct86+CPV6iGM/2xmfqM4FU3", 1);
+            m_productGuids.Add("e+Q5HWY1cTlpNFyfq606FB83B40qqlRMHNAm1F8o6XlFYxXX7OoV5DbKpWC+C0LR", 1);
+            m_productGuids.Add("2/IDZxX45nGukCXskzpFy4WiL+6FZRIfl1RI1XrLpsaIP1oksjwk9qfeKEA9kgVR", 1);
+            m_productGuids.Add("ouRFCMY3vBwraz4X0SwB6CZjDazpTqMSROXbm45PlS9nd3aKaHocFIYAfsmDAzLY", 1);
+
+            m_productGuids.Add("VD8lVaTink52ehn4UOQ78BHeD/FO+dqbXPmYz8+M89ofXHe1c7xBRpemTyvpMtd/", 1);
+            m_productGuids.Add("5Mbprf5lpkBszayN6K8yxkmZyjcBnfUl7ejM6U4NS6XX2zMC6UHG5TzyYLy+RSXL", 1);
+            m_productGuids.Add("vnZjqKyAWI860B+HzrBmhxi5J01MFbKUpI4ByA+lgTyny/rRYeGtrObl15Xm/ZZi", 1);
+            m_productGuids.Add("e6xMKRD4Jyp2VfdnyIJV1Pd7T9u/JIg9G7kiwbJSY5dJUQ8zMCqLEX5A64E+Q6T6", 1);
+            m_productGuids.Add("tbdpkkYKOwBcjyGZOAmSpaGXeeqjdbKTtQTDHvcdlX3j6IsEUttBUl3skgt3tm/c", 1);
+            m_productGuids.Add("XGPKHNjO6fJ7klILiSW/t3B9pDOz0RCv1opmMp8s+EMoHw3icAHY+9cfyPVuUdx3", 1);
+            m_productGuids.Add("suiW89Fwyv/O63msyb/c30+L5bzhuy+mxjYSHnxFy40qDn2aLXDlX8ktDOzInn00", 1);
+            m_productGuids.Add("i5GcC2EtsfYJXb6P46rczZQ0Rze0U/8J1TCgoN5cVR6C9vVIZFu582WfxpgF33hz", 1);
+            m_productGuids.Add("GsDXbW2ltNrHXYhK7Qzr1LnrdiMN9gK4ga9TSGgft7nE9UDSAd4af1vYk8gizoFJ", 1);
+            m_productGuids.Add("CI+QDVG36CzgnY9vMGitDUuTCIPPckzcxgThYQAo/MiZ1aoh8gNR9iKU6KJaIU3c", 1);
+
+            m_productGuids.Add("vPfjXc7ZLSmg2HpftAfFWKP5evCY6MOcGT2NLzkRbF3bXVlrgN64TbereS7oRzG4", 1);
+            m_productGuids.Add("ZiA94c8kBqvDFE0k/6x9zcP4OChtOkDBHkhKnZEQvb/o4zcjNuwRhmp+Mp4/bxFd", 1);
+            m_productGuids.Add("Ebw4Lq3/VPvfOKV7yNG81Ir4EQJS6UGsv7PePslNRS1Lyl4jCkcAPdGvzC2iI1C0", 1);
+            m_productGuids.Add("Yd5FjkIekCqk8cg9Tr9sa0DURePfelx2Iq6KGdyFs/uH1W4K9EJbd9rDzEy6LuFg", 1);
+            m_productGuids.Add("HwGlUtJxCZK6VeaBK2IicNOibXBKbwHZzGdJ/F0oVbe1LqzYcO/XExTdVlGwZm3+", 1);
+            m_productGuids.Add("faqHq6QqzYQJe1s6366TSmAhAIndAxdzlsADaXKuHTKqxvSlNDwvGQRv+GV75/w2", 1);
+            m_productGuids.Add("Re4CKLFaEAxta7aqW7TQOyDYljoBuLya9S2cPF4UQKB1775OJqvuL4ihCJy6i3nk", 1);
+            m_productGuids.Add("w9lENCkES/QwbsNsgC0lUcLGkKzFnqfZAjH15bxDKc03g/EDu9TamiXUVBqj5FvW", 1);
+            m_productGuids.Add("zsqzsaFFlI1Jqj7QDtm4iDg/GzSlHEr1JZNz5h5AAc3Nkwd/vyzNeX4Bry1vaGeP", 1);
+            m_productGuids.Add("y5Dd8GbQIji32DDjPRbKJt8jJ4yyxiZ1O0dmaF/eeqQvUsVS+ErsXp8/CeZ8RSlg", 1);
+
+            m_productGuids.Add("OXzLbl3SiPVDxOVtOYyZBc7WQaw4chEJO3V53YYjoLivrXXr5mqQybKXj40b/l7b", 1);
+            m_productGuids.Add("4Y4Y0Lgaus86xHdFGkr93gnGBIkhjnlMR/RjES6Zv/vy43BANbvZjeEmwH9mh79k", 1);
+            m_productGuids.Add("YM3ASxjIpIKKXHr5K8QoUKuIg0ZpFfjaaoUaux1a8Jq4a1eBgUUSK+YTjOb7uMHl", 1);
+            m_productGuids.Add("MWk6ZVz3xVBd9nOr5Noj7qbT/1gbAsTMBRL9CE8tMCoaEb9yD/9aoRZr47eJM9AV", 1);
+            m_productGuids.Add("6UMKOsykO+vhgwdvBi9bnxXzE5siiHlNOuFnx9u7T8jfo5FXfPCoR3SxufWFXLbf", 1);
+            m_productGuids.Add("cjQcPlfRww13o3//tdJrtVFlaaikx1SwkLk4Y7JODuXg2XwWNhXHFcMSGrn3PWVw", 1);
+            m_productGuids.Add("HrOG8uIrL1Yy3zCnXsGJGJIc2pYs0MiDaqZOqe9N4KtGonWLu+uR4jIKkr957zKu", 1);
+            m_productGuids.Add("3dQoEJNmDYxxWKg+7kjzcK3hsOIFV49gQsDZxVJev8k6hIYAtOGjpctqpOn2BSZO", 1);
+            m_productGuids.Add("JCyzAeHGHUp7qvXNJJHLr+DzLuSzHDD2aB0+OwI/j1+tm60MAQia5Nih3ri1UVTq", 1);
+            m_productGuids.Add("GtoqnAtZpTbwWBnUKAlvS4YXzugypjbumKE9t+Tg/s5oxqMKIFUgZsEyb9NCeXFa", 1);
+            m_productGuids.Add("orf3PgNRR/VUfbNRBU9Y5YmJ4vMHpHS0bTrzb+E4+0cGFukuPERfcL4OxSU6llzn", 1);
+            m_productGuids.Add("HtMjDVRlB8zHBAjH/fzVATEvyxEKa5d01LGT3PdmIrqVgzclR2b84ydlot5chqFb", 1);
+            m_productGuids.Add("vfCc5YfteVNcvXBOSNUat5Irvbs6veZYlC3fDy80HfAlZm0sXb5bo9b3TDyXHqzY", 1);
+
+            m_productGuids.Add("hDgoxFJ6xbIrsuxYyEKwPD2ToJQONPbMbRZ1MSvCJwJAt/KvaQGusAJMzmVpkPN0", 1);
+            m_productGuids.Add("AmjTuEUEDacrcgBvojoooMc9IFljdJ4ZmxaBP/9uyRSLiqieujMjmvYED+2ilH/l", 1);
+            m_productGuids.Add("JEjPmZw0he9jSGIvswcDvFnwxGo251PEN8I4jP27B3ZZWSOVCPFhDbCEGAncZgd4", 1);
+            m_productGuids.Add("xXFbRTGCJ6scBYNyUHZTlsMXW8oV0jN/wnalCJGhXw27nZwBkf9r5snVPxXYP9Od", 1);
+            m_productGuids.Add("cl8uuiS9MUNSkHdzjGrqA/orcjsZaMLQ80x4j8cgAFdd2BwXq/7ocCXzks35SaPT", 1);
+            m_productGuids.Add("eeBTVvPqJ6uQZYFgnzq5n1o8CcV+CpvHWLlt8UwOPSQc1LVFbzTjoK9DRtyptXj3", 1);
+            m_productGuids.Add("Lp6atzb0v5XkHWa+axjjJuNDuSgOUeMy90FHydZiRuH6FpuNJ47hr+03BEmKF9EL", 1);
+            m_productGuids.Add("zXRYw0h6WkHd9jKcv3k36XsCYLzURTuFFwC8rLjF6RbcCWdEqaX/c5OgIUXgHWs6", 1);
+
+            m_productGuids.Add("2JtEsfhTMgFhb3spXCPRJpAk9hHokyEhjO7xVdV9N22FGvgVWUWwOKCj434ECIRA", 1);
+            m_productGuids.Add("sE9AHAqytiJo8ZfiZvpPi9lP/PMIOH4jcy7ap/OwWRVUmRWJWgzcmDcNZYgkeSex", 1);
+            m_productGuids.Add("nteNQTETwZEgoZHJ1ixsFpogMx0BR8Jdqe3BS8EuA1ZaCxJQnGe0ImfJj/LPvz4u", 1);
+            m_productGuids.Add("JfwXmdMmlDctfdbmWGf5NxUXJB2KKo4P7Wvd4VLGEpH6jo31LWrmxxQ1Dg14QsXK", 1);
+            m_productGuids.Add("jl0EEujjbkfrkm4oGTseCReHRfrOP2p+/sgfZenNUSoOtg+i9zvASfMwQZwN1Rz/", 1);
+            m_productGuids.Add("LW06y4QAW4bYlKqWtw2jXNflwihFI8lJKa1QRd3Q6HuTZcJ/ordXuepf3ZByk+SR", 1);
+            m_productGuids.Add("4GPN0s/RDSETdyL9ups6xw7wJplYoZVP2WhDMa+iAPeMKu4BNLYKf8kVe2MW6Yo3", 1);
+            m_productGuids.Add("pl7Kkin3uqdTvPLMUtrJ17Tgm3p0+toYvTaL0J3m1rgi62JncoGXyqKanfegeLKL", 1);
+            m_productGuids.Add("IlR9T7KZ9RtEQzNXe0Ke7+IDYTdVGRgZhpm2OJhgZRTaG0aO/Y8gfJXvVKbNm8ie", 1);
+            m_productGuids.Add("b4jRmY8s7cHLPQS8A55p97i7i5o9TRpb9u2HEyRtR5sLEXfSt2t/jpT79+gGaMBn", 1);
+            m_productGuids.Add("VN7ybRUVoBYKWamMKpht78nXIBnN0jKwAhFUsmJX/uFIpwQjypckG4n54il0AUHJ", 1);
+            m_productGuids.Add("xseUZz90FLcU7yjgqE1ya57DqoHS6JD0+Ss86z2mhNu3KYOdCDiexwOeLLrX/0u8", 1);
+            m_productGuids.Add("5TdxyZ4iUvxNGFb3mrnCwHCxVBFbKI21PpqhQ6/m7KIfcPL+WfsjMTDu+apU8XdS", 1);
+            m_productGuids.Add("QKmddjvOjfXZFpTVzJNnFvcTt1xi3XQTa4ACwJkxclQM+O2SXAnqfQVPCQ1yAFuW", 1);
+            m_productGuids.Add("h9Zgwb/b3R3iDmmMGVjFcdQXGcCYBQWF0TjuqDuY+XTvTmSWIbpbSHtekqO5rCSJ", 1);
+
+            m_productGuids.Add("sizJuxhOS/WataMQUUnh+Kis4/hEoQ1p8LxkabNdZ5KPKxE7A7S2ZAbrWQtzBFwF", 1);
+            m_productGuids.Add("CQB3Ft8bSfsOTS6WpNONXrNB0xeOFr/YYCBM5oljsckfjy5DH2zFMxiPvVod1UZf", 1);
+            m_productGuids.Add("jxFApGFvXLlNkP7j3gC4V3Ar/WLgYBtraUbbyHJAxUtIDsSGUnq0eEAgRQgFpeNY", 1);
+            m_productGuids.Add("Y7obgJZy9zQZ9T4EYuIBIsKNvBtL/D2FXvSqgJfrpOY10GqMtithuRYb+55Jg0vo", 1);
+            m_productGuids.Add("rlMSeA8HHB/FZhJkW528P1O8jgmkd3YMbsq3RMqP5ETUWseF5QRr1oTYy2zPauYw", 1);
+            m_productGuids.Add("wzehnlF/7JfpMUL3Ys6WDh/rPllOkLvNy9A2jKxhlQ+2vtVFIQN0qF+8QAVarwk6", 1);
+            m_productGuids.Add("Ya8FIbmlm4HaSCPAQq+lVEG1w0h/0DA5i7ZJe3LeqbcB3fGfosGWSO+45/appTLc", 1);
+            m_productGuids.Add("TsQqTyRG6beV1s3UF+Xs4vZUQlgyrZcrWq9SCmIq7Tn2PaVeCPN6AMZCa1A/97hS", 1);
+            m_productGuids.Add("6LVAzxqD8OCklYtRANDwmz+kqpMcdmKBBk1quE77Dk7tZn0OYrQ4UDziw/m4hg2p", 1);
+            m_productGuids.Add("G4qAPY91Eoi+oqPQJuKSYcA523yD9PIcpX8XarbYJWOo9tTjk0pdps4k/T88s3FF", 1);
+            m_productGuids.Add("EiZEJitOzxon56ztg+0gWxU2UtYraKe8OPwDVtl1WVcLnoksAkZPk4258N1E9/AV", 1);
+
+            m_productGuids.Add("Q397STz7AMzcifQYwiYTQQ8SBCC99WNznjBqYE+MZUxpsGM151F6sNe9nPdc2N+J", 1);
+            m_productGuids.Add("XAU1NV+ruHu3iiYVngTIZ09+5d3aMgK574u+uO47zNKEzDKYXs9YMftrgV7G0L7S", 1);
+            m_productGuids.Add("n9lMxXzSFcxBQNPvjJ9X2MsR7kXapTE18IDCLiBNIlsUw85mC023/7zAdFqoh6TF", 1);
+            m_productGuids.Add("lQZuQc5hWj0cq41KvQrzEO9hgD8f6p4f9vICJd02k02QPZj9C+vxbs7sTyvvxLEK", 1);
+            m_productGuids.Add("NHAP4kS0la1n0cFP/Cb/R2NohfZiN4DBUsboaUHOGBEzbDrt6UEj2e7ED6fp8hC6", 1);
+            m_productGuids.Add("4EU9b+sG65HLu1KcEZDhyUfCqIBno4OxHhDZC4nZeEVi4NJiiwc6/10k5WVmYK4M", 1);
+            m_productGuids.Add("CD9GBaTB7lUkN5rR3nVDeqN1TBqbRz4N4baKf7BTYEoyf1Acq3wGOcSDLesSfF8X", 1);
+            m_productGuids.Add("9rArQFCinKE/WgIcll4k+YrhyzMitpib7dQfHeJhe+JMbL89NRmFWMnqlZ19FIjL", 1);
+            m_productGuids.Add("7v+U58I0GWHGhMqy+Nny/iBhI5ybHhQo3yqQDUUcuuBbSvb/+SwnOKri26JqHOdE", 1);
+            m_productGuids.Add("t2hbjPSbjhyixW7K9cJZ2T1Fbv2lBl/k6NqpjOy1vCupNABhguIT8d6YpfFDnQh8", 1);
+
+            m_productGuids.Add("Au3zJ6z3bQJUDZnixpIRQW4t6TXBbgJARp3/pOtInKsATIHClaku4xl0gIhBJig2", 1);
+            m_productGuids.Add("nHDoNjfuiakB4hTf6R062LRZV1Xh7kGRBJjna1ObA8X+J3Xb5WFh0a/shOP/7EZC", 1);
+            m_productGuids.Add("0l7Lx9R/G2qPb2oc+jSrmjDT47Tp55Pzsi2oV9v82qZC4eBU1EPo7LUQqGl2DmRn", 1);
+            m_productGuids.Add("MAaL43M67t+SVXXVqDq4QZAqutudJSIoEgnNRxF4npPyAgP5LpFe8ANr/lgXfsfv", 1);
+            m_productGuids.Add("9Y3/Maia+Tca8Y7kc0G0cvTrcGrrybvWAcb98+6DflbisoaLsxNVOoD5KwlR0Diy", 1);
+            m_productGuids.Add("dOmUkAPyNfZEjShUT3IN1gcsNSR3hX1UM5oITr6KOxdhIiuJraLEGNTKn1Yyuz1Z", 1);
+            m_productGuids.Add("ykrS+DbA+n7C4V6LsL+HiGqaQttAgJjq+FDBSWT8WdvFkZsGH41kV+jtdjPFzjgZ", 1);
+            m_productGuids.Add("uwfiaJZsu0cjbpHeM1SIYTV0kv5a5YXUtAF9ZSJtNQK2m4F9u86fm4UTT7UP35tp", 1);
+            m_productGuids.Add("S1hgr5FFK++Zg/53M0JwZUbGnY55RK82tiRfacfzJ2FpsGnOPuseaiOU41Mj4B4I", 1);
+            m_productGuids.Add("du4IeHEH/CV9rXMHnlAEIGjh0lmcq7CWCfyl8PWnpLJdlUAywrdwW/QXyMRkVR6k", 1);
+            m_productGuids.Add("bJWeaRm+KHaSgK+y0fjPj2EJcoiWtmFODPmcGjRbC3c39dShFuVbBNOgv+jOpduU", 1);
+            m_productGuids.Add("SKU8X5PWSIdXKrmYSksT7HS25V5pu6XlQMOELNarAnrjz9HqL32KKUn3ou2VTwt/", 1);
+            m_productGuids.Add("WE/ejsi7S7tBiTus4ZTvv2NcNNAHF/bALwbJxvnxkGn4eFChReuZKVWEuNbOCfJL", 1);
+            m_productGuids.Add("yhFSJYwNdvxYuH2qQlAYD3w//ajWW29PIGKakLjcezV5P2U7Rtkb2vYxMzvz4jt9", 1);
+            m_productGuids.Add("aaTPumZiru22V75fcEZ9x+7UXToCTzJz2DezuC5B6RBUw9Sq6fiyfpRg3erkcF9A", 1);
+            m_productGuids.Add("HreqwHh7LSypntCqeLvioLz8Nh8DuXVpUf59YoF8lzjVVXCcMy8a0GLvwXY7OcMN", 1);
+            m_productGuids.Add("s1bDdwuAnUf2TmdQxoKSdEL88fAcGHRsRvg23fDu+L2bFa/rXR1riW5VR8MAVmcM", 1);
+            m_productGuids.Add("1D1Q6VnCm1JiM0a06tdIJEuNboSgtN/xmDZgujSga3e0KgnhVVKH/2TRsYxJ+DtI", 1);
+            m_productGuids.Add("JjiSSp4ZkpDVfbjKE5t5V/2T0S+PF1yWXAi2VXEluCPVsw+0gE2kR7F1M7MouSlA", 1);
+            m_productGuids.Add("frAayx7YX1s6oPgFno3awT1Q5Pd8QdGtVsRLL9axTLbbvas8RmUZoe9Y5qYD80mt", 1);
+            m_productGuids.Add("2fjI6jl51Wopcz2Rp6n0ZBJP+m7CjzferzoHhuCzPx/ext0mTmOvgEq/TSSPwIn3", 1);
+            m_productGuids.Add("j5DBBy+mIkrUXjnzkumZhtdBqOSi87+jKAf8eDGpYGAQKjGaJ4LHB7yTNdWohuNM", 1);
+            m_productGuids.Add("q9YHXi4Gm9mkWD2oQsuo9G1lXbIRn7KkqUVp9EROqc6l39QeQ+sr32ghfBWQU8XL", 1);
+            m_productGuids.Add("5nrQGmx0Ap9NPEJhm1M75UDEfTuRtJ3NIId+MKNT+Oiow1/i/JBVC6ClK+rE4rd+", 1);
+            m_productGuids.Add("ekTxMgoT3FQgJ/BYds0CxmayGQMSTV/x1U1hbtVJNML0PSU7uwHfX/avLA99IVTy", 1);
+            m_productGuids.Add("D1Np8DmWltLZiv5FLeGWVS92P7+MOuF6sxSlfMGrXXCx/OXX917jEe9YjEjaHKx0", 1);
+            m_productGuids.Add("wO6qUO3gqFcdB4K+G8m2T9Rxi5HpKvyp797Smw+q2T/rc3KKkauKw82TT80W4m2G", 1);
+
+            m_productGuids.Add("Pu5Uw6iZSye52KCu0qXkGZXoJoA+D4L5x5ofsxWn/C4kBvUh9Km1/MuCgjsJko4u", 1);
+            m_productGuids.Add("gByzJkyRdXBnbYHjW59htNLNBmqkFPllqb3rY2YN+Ogpfx/fmMrDGjOGFko5pXGr", 1);
+            m_productGuids.Add("CqTASCsj5M/AM350ucjavWM9IM+GNJbkuOyY6VCSN5b8VQsnj4IMmNOhHJ8Ekbl3", 1);
+            m_productGuids.Add("4jMkSES5hCANshKkAphI5KBAH5XkaTjJg22Dy7yco1LLhXFgJwIRsHtxOxPol2ji", 1);
+            m_productGuids.Add("YTNIilnjgZO2DkIZNFEzT9sYRc3rY6kWs7P9VLWx02FQnVLAa7gsKIpn2T/tqqAI", 1);
+            m_productGuids.Add("j/JRfS6aG9hBiErMdrKmAcTBWDGfv5kBatGcvSPRaXpyzdNNg4JOCz1ULRuUeXEQ", 1);
+            m_productGuids.Add("ybhKcXBb57zhgqo7HFJ7Ns1+xouuqMYSQ2Qvk9dC6DdsE+bWOSNIFj/DKl2yAruh", 1);
+            m_productGuids.Add("hUiAjEYJh9k7vgwrFQpi+zvnGb3IASulhylBveLwLv4SNpwyt/yVTSi1lAOS0XFP", 1);
+            m_productGuids.Add("+cwlblNl48PAWqGXpc3GM2vELdL8PxMc8TIQkHEXEIF96VvIb99h02XSvrVe8n43", 1);
+            m_productGuids.Add("OSDaD/rNLHQZ0Sa7aghZB42H1UhlkPu2JFd02786NaZD2aH7ROQuMy/r/QLoAf93", 1);
+
+            m_productGuids.Add("Z8F4EGLCzei/crx7udp7M7BRtWsIiM/3nQXFEExtnXImfS3h8AINXNchVvNNVxM3", 1);
+            m_productGuids.Add("xf88V/H7TmAgonCFDWfvuK3ZWaTnTsdIhYEH3YRSwMzoB1rM68VVFLznZLoVkatC", 1);
+            m_productGuids.Add("y39sDItLhJKMEXZX6RlBKFUpTVdkAaGLFhQijyyQvnjHnkLAuhWlt/GBYeJGEpEg", 1);
+            m_productGuids.Add("JzsT55vFNIyPxiFRyqkI58J7kJuTGJXSly4G1we/I3Oeur4fZguu6PW37QptU3LF", 1);
+            m_productGuids.Add("IV78pH48Cs5jEdi2J9ECRaKekJ++9GEeZtJ1jnKI9YG2bDaYsWwYpmYZOiOIQfq0", 1);
+            m_productGuids.Add("g48G2xV4tinldDaAjux5d9LftEHSWQQLCiNV2Vd8kKuoIECFqtlhJu67GcS37a5E", 1);
+            m_productGuids.Add("CZ6IE8gLpQnfpzxtypwVcb8ktzNkyOe5d6xZzxcTh5xuSyniU/WaL/vV/mtR+Rj2", 1);
+            m_productGuids.Add("4TXbIy7oWLOyW8C4UOl+sR//hwX40Twzk3OF0byrc/3l8drsEFkSEybfR0iyOfDq", 1);
+            m_productGuids.Add("RMC5AUxFxd87y+OKmWNJzGXvjsCUZZ/fEc7qFFd2vPzKNNOqCE4VuiZvH4VELA3j", 1);
+            m_productGuids.Add("+5LCCbI5rkHb755GegSv/ljlBUfEFd+DjFfidpUQNqxLbRYTjJ9z8Gv1+u3X6uKz", 1);
+
+            m_productGuids.Add("+000MbBrZ4f+xJdwfH/xe4NFMYQ5X/gM7eQxtyzByrODCb9ESFkE6sikpnNo1gAP", 1);
+            m_productGuids.Add("ksz8t1jIGwajKL8ew8hkO/mk24gjaY9I+WMUWJ1nUfXdX8764EkecfuFfd0icuwM", 1);
+            m_productGuids.Add("E2hlJa7Ed0UHafQ3g8ZYQUj25eOSfeakKSV280GthLLhDHmoX38N187viR/sw8gh", 1);
+            m_productGuids.Add("/vtWEwSD8CBjcQyxqir1+5icX6M/pOioCckIeDXSkMRkDuvEWjie5pxZiR740+Wz", 1);
+            m_productGuids.Add("qU1Uh6tijk45Mv0o03CK8DgozKa6fCG2i8I4jbi976QX6KXNyczAJYOfsAlOpwdI", 1);
+            m_productGuids.Add("nX8FPgtV/3kStT4dK+6Kmcw4HSbaiWmAyLs1vEWBulDuacZWCO3fvJ7gFErjOU3A", 1);
+            m_productGuids.Add("wYtXUYCndD+tjXlGJa64FhxrVi6Aj2i9IE5Qp5LCNN0JtLZtFvSyCeoHvC/rat0C", 1);
+            m_productGuids.Add("LoF3S0cKX6udBIm3Kq3/vFWhS2bJ7YBSDcNZm6Cz5M45s5grO0fbXjZdVa84n5xC", 1);
+            m_productGuids.Add("DKsGSvFNt22Hwr5EhkjQS1jq/ZDUuoyBzH4a7K8eAe1KikEaBCx/i8oj/YgebioO", 1);
+            m_productGuids.Add("EdHkZfFLqwT5obV4ld1x6aOURmjb7C8g4sjzCOHkuX1xItsknQS8JXZP3AgV2aOX", 1);
+            m_productGuids.Add("QZouJXluHc8DQFYiuMrejQiSy2OnoccpUKv+02ADnC5RrYXGcX1BR4kMwHaQWOfs", 1);
+            m_productGuids.Add("AGeBxd+Em0xvi9dAB03RHhWeH/99+Uv87gL0X2yGP0KXHlGP0cbJFPre/Y6a6eHI", 1);
+            m_productGuids.Add("+QcL8LUK0jwIDx4oY3m04bf7KcQYpa6pY9QsxuRelziNmY9PahDd6+u7dVKvbc/I", 1);
+            m_productGuids.Add("0qemdHoAp2ul8PaZQyA7Z5UFaW2E+dVOSPvWjZSdj5u16EgUCfL/ZTsaWEySwn3p", 1);
+
+            m_productGuids.Add("BA6tyXdSY3LEWpB9T1loO6D70ypqz4Qm+K9lylsjJxRFZIutXrmDpdczwjGOGQdJ", 1);
+            m_productGuids.Add("cRBZQCBJygi7cppc1Ma1mQCkB7e4T4gsCFk35kdP/VqKhNmeDIgN8P9OQgyBqDnW", 1);
+            m_productGuids.Add("3Hjb3Q2S51XbKmOiiWTiMa7+0M9mxzXq4fgenRN+aydF5rzTK8MFSelrQmQRUHgO", 1);
+            m_productGuids.Add("YWt/G7Kx5qHp1FP//NoKboAb+iSzhyFIJiDJ2JchgQCMWQmeTn6oc6qdQm4zHDwd", 1);
+            m_productGuids.Add("W/La4ezAzXMuYOhfYEyWpRS9YUpVp8JYNehm2A53P7q/4XG+czAihO2TOKH1BJdE", 1);
+            m_productGuids.Add("t+S3c23uzLUE/ayYna2V4t7zKDESKmgIBEBvCdmOEuTznJODVJzkmGrB7fmBHCEn", 1);
+            m_productGuids.Add("ESLFQQOcgvOzj7H1uPLUP+DmVxh5amrK0zE8BBI/xaaJlEjRzTNH6ydMRE4GPwNF", 1);
+            m_productGuids.Add("siE38gT9GRtBr+T573fHBLedZz8XbU+3Wz4ac3DOhlfCqYmfe17xjzBnUBnC/l1n", 1);
+            m_productGuids.Add("y+edOjpkHPClUVWtOMK1mSic8HWr8OQfO9c/IrJmtBxLjNMT9NpE3MvKz+6AVKih", 1);
+            m_productGuids.Add("zs+qTQTq762nvrWuUng3DxuPfZmvoSYQcUqEIgUwt9dXFl6XCZwYIqQ/rnTyLRW/", 1);
+
+            m_productGuids.Add("Z3gvAur8/65wU/KBEjOVywd3n7zOAmruEDpVLbnHNEY9rpPvkYS/RCw6FUALSdKm", 1);
+            m_productGuids.Add("JIj+Be96BYkCgZoMQpw9OIpxO+TcqGCytaEXrfHdOJRL7RMcwnL02hpWyp/UC62N", 1);
+            m_productGuids.Add("M3G3A5Oe4hz77XabjqqYZqAnuL8Ow1jCTjpBc3FcdAc2g35FlDMUkkY/x8JAS4+A", 1);
+            m_productGuids.Add("ZMwbYdlTlHamk/pv+I5QXcsB1dDRjQyCvXO8ghPfWgpzBWRFEvAi+nrVWKgW4rpw", 1);
+            m_productGuids.Add("gE7mKLXayGW3fjAHC03ObWsb26xzjHJxCiAYDnJTU7WGO3BxBEfwwqPTmTaIO4h1", 1);
+            m_productGuids.Add("rz5HNCX+4B2CbDjg7oCaJ96aF+4kKj5webwRm2T+zoa9p0O10bKN34v0D5KFjgf1", 1);
+            m_productGuids.Add("nvLrBa0zWyi0BDcuqZWbrNXE43Yz9NDbv/KpBT0JOsj5YL4oc5NFAfM1NhpZKNGN", 1);
+            m_productGuids.Add("kZYEPMocl/ZPVP46AD46i2ksZlb+wpT7oKOjQdMzY6iRyJ/PftM5F9YvrR3Ik0lm", 1);
+            m_productGuids.Add("egEp4nF4zoms61gZuLIjyzYkqo6Ktn13rCMAzSdSXw06DbZp3P6Oygun05S7pRTU", 1);
+            m_productGuids.Add("mazhaLi575P/Q1ztvYRh3plkkw+N6clSpeiOAaQVxHwkod/KJApxRrmhZi0lsOMa", 1);
+            m_productGuids.Add("7itEUw0BbKc52HFrnqBcAKw+WbzSPaGsGAP7lMGohjafGr3+B5wH116qt678aIn5", 1);
+
+            m_productGuids.Add("kkgupPLVYvj9H7s8ZXf3UY2H/wQWo8ISS/pNX4kVaodbIg8o44pgxJw5RusluG5B", 1);
+            m_productGuids.Add("Aob8ndFuoNMT6xD6gMVMsGwhB9AM58b9dWP55zyyRub8o9SRI9ghidmYwvIGAgwj", 1);
+            m_productGuids.Add("jAwNo7e23WnOlI2T32F5ugd0MmXut6sJeGSWTNFBeLW6tV7ULvuKJ4y2v5VTwvEc", 1);
+            m_productGuids.Add("OVr4UFm2Y9rnQR1czfJZBvV2wTHNCDCrbn8YmXCVzKVOh50pEF8iSOqX/+r5i1EJ", 1);
+            m_productGuids.Add("g2AKoP/7nheDfyk2weYABschitEuFluR6qnS3UQ8a30C1OwbYa4+htdzyAzTTY/A", 1);
+            m_productGuids.Add("P28V4L99laOxOwIyFSYY4a81KAgJD+xA/Td3kqfGwfH0zQL+vsq75mlbCGm9wx8C", 1);
+            m_productGuids.Add("6A2t/mCEkGKzp9Lf040FeSnVWyR4c4KU0XMAn5GP8lZaXhbrz++pGiSRLpS1kazO", 1);
+            m_productGuids.Add("FyvNMCmXnaT4SU8E4huRG4PWFyhbJoT20xcilHIIPDXi3+xF/SvEJ/pPhY4Mcx0o", 1);
+            m_productGuids.Add("tzAgOPnKr6kiKiUykiuHB3+dLjPg32fjM6gC40G+LgHwzcfQjZT4ck2GwHNuUHI/", 1);
+            m_productGuids.Add("boECnnb/l1JPaMVwXL/V1v9xidsma8h2Tx11+cJ3ZTU5svBcvR9ujfYC6NgvpT+q", 1);
+            m_productGuids.Add("lNKbxSxTSxgBEDwyg0k92nPgMJyNHmcdy4sNZHLdR5VQVR99uSSxaXLUVxRl1MEa", 1);
+            m_productGuids.Add("O+Jgb77e2eoSSFXGxVZjA2bgf5SnCz+g3qpzDb/Z3Df2o7kRfdTeGVL729JEmaGF", 1);
+
+            m_productGuids.Add("v3J5q9dzk1aer//q7PyNvu5R9iXj34DuEdDjbRTHviInuv+10oL+8kAc45/63+8J", 1);
+            m_productGuids.Add("d97m4A81n2mTkTExE0aZtJO1Ti2ye4npH1YsCmp62GbCVfzBivTy5X86ZKGeGo5z", 1);
+            m_productGuids.Add("Ie6JdzrVj/p5SJL+MUFZwBu0cIIV1x1/LoVE27am64dNBD2rteuizReoFBIjt6Uq", 1);
+            m_productGuids.Add("dUCHWkHKtz3Bza2V0hAzCgFGY6BILoURMrH+jbJ2Xli0MdpvhEygFBBVDDQ10cKm", 1);
+            m_productGuids.Add("zWqZVkN/LH2rQ7J0zz92S67lbrG+42OCyYv94w/AwEYH2E+RzLV0oR+c2pzH+GKE", 1);
+            m_productGuids.Add("+3UOZ7gNmJUXXi0zVc/jhfm+w8IYmJu2+m2KKu06CcQmeMQzG01OCVRSHCZGkfZu", 1);
+            m_productGuids.Add("+ImXAhIwh3dCMFvKaJOW+6ppXDNLB0HOXscN0262V3wIiNOy2qCBTG3i/edyYyV/", 1);
+            m_productGuids.Add("wnAXUJTyKJVqERG4VOceldWbj+Owj9ekdXVFtNXTDKtVcdwuRyuXfRPgtzLl1J0i", 1);
+            m_productGuids.Add("WG6hKRXSq7xbyriqyAO/I6c7QvjUjaz9secL/c6oNM2BbTcb9jok1PcDiQce92Gi", 1);
+            m_productGuids.Add("CbD2OdncmrTeWtJV1N3Bt0ifrIZIaoKwP2xBl9Dwfwvv2CeJou8P1FMIPDA4HzEI", 1);
+
+            m_productGuids.Add("6mBc5UROi45buh3BzgIvAlKX/FdqwzY8taZDYrtS/Tv0xpOhqVZsfQzsv00qncTF", 1);
+            m_productGuids.Add("f+bGs/Zngsk1Y6lDojofNrjYLkNyvvjHb5j/m90DAnXTdbZHHXNjoZ2XUJyUS/Qj", 1);
+            m_productGuids.Add("ScBm8jj0Nd9ivXhThXPUOBIMirt4QBtJB7R/Ttq+YHy2JMJ5UYo2iz8bUnnTfW3E", 1);
+            m_productGuids.Add("R1lpjpH6T6FZG7InxUM/yqojY3aH3DOxmvmpiliEtIWI9G6+fc6aDTlgMojTm+4F", 1);
+            m_productGuids.Add("eTnobDinpiJspeJaJgqekSstGyPT2LVEvUQYubfvAy01YiMwBMyNwaaPdB/ICvQL", 1);
+            m_productGuids.Add("2//pVIhc8yHrLoRrrBL3IiMFIIZ8NNmd8QLl+M4T436XUR4UFe7o7yznVVIAh1st", 1);
+            m_productGuids.Add("ioka54ktu0OZRJL1ha27tpZiHcsV9/GNjqn8lt9j6ZOkuyIULS6iFYxvI7ImimZD", 1);
+            m_productGuids.Add("7h3Q7Bqvuqg/nTRwY+5q6C6IdhgnpK+xGblv+IClIeipgoqMLgiWuV1mowR+2W15", 1);
+            m_productGuids.Add("6uhUTqeRVkOUiY3SS8fq5YI9VmMmkQ636vUmExJYbq/p5sKM7WTaZx9g9dZGMhrq", 1);
+            m_productGuids.Add("ZGbtv9scYnTiSVP5kchDEqFwGcUFvdxDir3ttxgK8yoghqvJRIAXGUVpUzeJKDl9", 1);
+
+            m_productGuids.Add("rvQ6oMwuOiWbpbuwZ4alpb4WhxV/Exxg2qsM64J3RBhvWjQ8lJnSIhfepj0YXTHD", 1);
+            m_productGuids.Add("mWSpafUhPDZnyapQPC5Nx5JAsuhYrnD99P3pnnJmr1+AApUupqMaIkt3t1/QQ+la", 1);
+            m_productGuids.Add("ssP72tmkXWAdzreVi3N8+vLS+NxiVfrLrvsEiObCE5OKj/3vcPAYk20A5Tf9tJSc", 1);
+            m_productGuids.Add("vASNczwBmfVnMPJrUPvpSgG656OWDC5UHhaWLu4FHOKBRxGSVnsTQ7FLQ7oQsGH3", 1);
+            m_productGuids.Add("ZrrkTCOKyjCcrNMXBBBjMID3/OUMcZKgtmtbDJ+zCkXdu9Fy+uJILwt/yMHQWNxN", 1);
+            m_productGuids.Add("FkwBOJp31aefMynMIcL3l1hyDFVj8u6UAKblFg1zxkwo04L7K9iwdLWOkIHEJJbH", 1);
+
+            m_productGuids.Add("QNV9EvqiLNIeaxm0N9UcYgZUMX1oKsAGDRD/wbI8I6FjyoO8DUi0q1E+HTMKsmHn", 1);
+            m_productGuids.Add("ZQgZ5iGJ/uB9xo1vgSnv9IEDQJ/flstLQ7Y3jqjNrHs0ZNNKmA8XzxF4En5MfaR0", 1);
+            m_productGuids.Add("fFUClI9jhI6Xt5ZHcSjOYucoTJc63sF37pPoFeyWg68gqF7wZx0RJQgCZ70sd/SI", 1);
+            m_productGuids.Add("IGIqgR5nizFegz/7OuIBK4opMRTEqDcbBIfwT2+z9KjB8hevjqoI9uLFXviy1Gn6", 1);
+            m_productGuids.Add("9pSZq6U4sM6IP14HLCu1bEXzjS/X3AXpZajDfuxxOJ1nVdWWZm5kbh5gUrSZ4mXi", 1);
+
+            m_productGuids.Add("UkO9cr7Jj3jzR6oS0KJMtgm04JRqKPdEYuUumNeINCH0AgrrtsMtrdsN52E9CO1d", 1);
+            m_productGuids.Add("8QLzWtXgNviTOVfIifEjOqXIHp3fBnDvm9gfFIYrk+NOTaBkw+uo4rLTjgmFQJ3o", 1);
+            m_productGuids.Add("F4kQUm7x+jkN/ZTh0tywmfGAguYGrs0zCuszz/f4UqbMeZ+jfrCso4xQwQ3vq/FH", 1);
+            m_productGuids.Add("n37c33nZmP3XcKVoiQdim5CrhlEMZJY/1MUdidVkjWJupolwBAVuiCHgVOsWjPnq", 1);
+            m_productGuids.Add("6Bj7VEQuqp0TCOuCAfWfmqMy5bpudXC/uWgnK/dbu++nVGC2mj8AMMSm8TYmK7d8", 1);
+            m_productGuids.Add("+S8MMyvZb4U9VWQd0QJbUQ1C7KNy2JCcw/Sbpx0kffZVFh+hpr5bxzLyeox/+YZN", 1);
+            m_productGuids.Add("zxqsldVe10u/mSX1UtuhdoVr9IxKQkHNzPJu5drBtoYWEVz/fvHBxxxcqgCu6Cad", 1);
+            m_productGuids.Add("AYwVNCHH9PrNwyyZxeKJi6cHrYMS6+AJ1Kg4vd1+OGGVd+ZfUhYPrtIkho0lBOO3", 1);
+            m_productGuids.Add("lWWJ8SYmkNDHgdIDnGuh5FWL809in06cKV/7dStm3d5Yq4bOAEmXwk4QGTIEqv3k", 1);
+            m_productGuids.Add("mV4bygKmsj1YeQm4rIaLL4AMa4HGc5o0syQNGcJwJzYWiI+cdKj39vSewVxf4eR2", 1);
+            m_productGuids.Add("NGru0y8q2ywECr/QN2UM85cZmvt9C4Xv2V9vzFSfzY1/Fb36dx3gDDS8VwMX0qIn", 1);
+
+            m_productGuids.Add("QC3sevzEZ3Syupr8UP/9XYzc0t78hzSi05B6UOIOYw5846Y+MsV1Jes0brhhE6PD", 1);
+            m_productGuids.Add("QDtfvwT+LqD6YGQNHWZSn2OUffClTwwitSFhf/+i3CpJhq4cMTKSz66dC2pTvnmU", 1);
+            m_productGuids.Add("zOt3yVkzIa6dDkF32aNj/T69LwBQWwDIHlapt3cwWBAtZvAL9VqF5n3NJ7Pu9uMm", 1);
+            m_productGuids.Add("1GO1WU5Vr+cExuqxylDMe+m8E6FMBIieelMOml02RFtSx4Oj9hSoDBwKRQepDuHy", 1);
+            m_productGuids.Add("ShP7GIBHHDIzocb+vqfdTduTMceX3u0CRmuP4YNRmdReblzYLuL14UDwgmkyZHr5", 1);
+            m_productGuids.Add("rgfAUPTaBOdfJK4T4++3HpYVSjC1ApTb4Tni4IPzF2W51FHzHmBm1dc0/ZvTpgtH", 1);
+            m_productGuids.Add("CP6d9CTTUWxgy8GTrAN0Uy7udlX073U4CLDtsXM1Xk6ddqevGefoSOO1DbeuEctj", 1);
+            m_productGuids.Add("GSiPRC4bxTzvpuAbtOnoOFKUM4TwUK1Ndcn2xKqrpj28Ezlzjp9RQjl8FRRpQ1Rl", 1);
+            m_productGuids.Add("Ejbjspp/dvACUkp8qpvBGUv1FgTkUrL/glAXRjpB3mk89zt/tcB1fO8KFN0cV5x3", 1);
+            m_productGuids.Add("v5x/MtrxE+Xz84CDiKXhxcBihy5W3hGBVpHbKTzpntu5U0RPPO91sJmZs8brVzYD", 1);
+            m_productGuids.Add("exa+BAjReC3fVcJnai3zxu53FUlh+scLoshy9JseWreYYWXrbG6rJzyzHpvYC7+/", 1);
+            m_productGuids.Add("9FGH0oFn07Fp8BiXA46reiKg1/lV6Vj3ZTnzcGH9a5p+9zJ6Z3AjDi1QYCoEHbNC", 1);
+            m_productGuids.Add("d78hNZVCYigCz0gTo9+VskQEb+MgdjtkTsI+XyH3SJrTDwcjrQYJb090ItUbEHZU", 1);
+            m_productGuids.Add("xdv+iX1Z5GuiD50MUA50/YLoiijBC3S+37KiosQRPMG8XLREqP42mZn2giOM1qcB", 1);
+            m_productGuids.Add("2WZPpEThmg05+4jWjyf8L+rpzq1uwpstuLL5Xu5tO/F3tiKMlegcgX/aP1zwy1mN", 1);
+            m_productGuids.Add("/yQCFiJodKRc5hAK9yogyxEMgRjV15ULwFSvpXfSu4Lqd/ehpf/LAMcEZCMYDyas", 1);
+            m_productGuids.Add("K3WK+r6P6ZYrvpA6cU0Zn1pfj+u7APuzz3sEO+8j/lD6EdvzKj8Fu5I/kFJo2PER", 1);
+
+            m_productGuids.Add("Q8GvYJtanfg1GGNV879iOKBthKg2RFDwocfwXSlAWcBrKidtHfz3MIl5h84cLSUX", 1);
+            m_productGuids.Add("e1mjzEWFO7cOaT6FQWhBfkePlJLNJ097mX6sLvcMPtCVSaumMY/42/YN0XxP3pwk", 1);
+            m_productGuids.Add("28LFTodAWmr0ruVbsSrYzGnoDsBPurUj+0Ccv19/4fxM7VenIC0diiMnHe+9MWM8", 1);
+            m_productGuids.Add("8Rn78Vb204koBW/bd1dFkkVm1NsnL5ZJhK7mwVDrmK9AyCCdyforPcwdiJKPSNbj", 1);
+            m_productGuids.Add("NK6QPT8h8aOdFlC3rRBRVXtixfYq0fZ7XZk8pmqjWxebKjMuLoXEiSpnczJkU27g", 1);
+            m_productGuids.Add("xRgduNA76aJqH1PAUXom/t3EqOkqjrIz2LEOSSdg0FEBgMtwBssrH1JYE8ypjYxv", 1);
+            m_productGuids.Add("jt9v6BBmwf9CKxR5GzLkf2KEFnigh/Hdp4cuS+tqX7uj85JygF4U8hGyEz9P3rKW", 1);
+            m_productGuids.Add("mRJVSWzoXaZfYMeeV6imDmyTAGvIXRxkgKutBoXapaPMvUITIS+4lUdG7YW/AuMo", 1);
+            m_productGuids.Add("U5ePzuvbfhtxi5ThFiWb7or61hWv4q02pvAbcnHyBzLIpXw5mKqIVDDKmlsEBIeG", 1);
+            m_productGuids.Add("H6AZ59VWFkWqy2G6Uwgf2FPBBFhvqjmDD8ukPVZcLqgKWuus3Z26zvcBNVdt/fjV", 1);
+
+            m_productGuids.Add("HjpnBGC+USa+0PcyePBSZYnMdY/s2NKdhEpOd56HzdnksOJnq1+eU63BOBEgsGuZ", 1);
+            m_productGuids.Add("6QooMvQTboiaGY6Pbh1eyo/+Mnk39oMqZgyoDFTxvVaUQZHCyMVKeeG7KmaEdePK", 1);
+            m_productGuids.Add("Gf6SeNmcO9CPbxir+u643KIpwwdLCG4aPqjh8P04k6k1H0zB+PZkN/D4PnjSFxwT", 1);
+            m_productGuids.Add("Jtws396rReW3DM7mRUhTTD4hZCtvNuQM8TS3i5CW/5kG8zfmUbKgmVef89+KsPPI", 1);
+            m_productGuids.Add("jcplbuPwoSywS0MJxQuh7jM6ENZYaZznll6ZgzyBZDQCVLr2RFLYB6z1L1c8jhd1", 1);
+            m_productGuids.Add("XPoTXpFNLFm8Ls7O3p5mQDq9vC9PwKcMzPShPdBVLJ87zG2JRrfT3pEswI0E4eSM", 1);
+            m_productGuids.Add("g1O6spJ9gccIrUhD2O5jJIE2bFnFNJVS9rTLXdW3WLm5wWiIs6a4cw0KM890tQku", 1);
+            m_productGuids.Add("AxIyYK+dnVJAz9yFCqeeu0t8RM/XXEaVKrGgDfEVQUXgV8VAG1uYDKAXOkNkhxn5", 1);
+            m_productGuids.Add("t5Y1cNO7t4ljsX7d1TBT1AUMsgYTxck7DeRB6Z9HyxFC7olCcZh0rB6igm5p2Ojh", 1);
+            m_productGuids.Add("GffU7tnELV3R7Wb4YE5eQAU77gbp88HpyCP3PADpZzOvYjrI1PbA1G8RD5vE4DPV", 1);
+
+            m_productGuids.Add("0nn8R8/yx7AU3NQt/ZhfmmTgKcXRqqraBZ0M/xlsPtEeB7tKhpOoJBSqgc2DcFmw", 1);
+            m_productGuids.Add("Kk0Rf/nuixMRbaG3Ej4Nt24LRsDNo4OAblOR2mJQpjUjEYuO4644ayIh27eq2dPY", 1);
+            m_productGuids.Add("8ZWyYVCOPuo3NLO8am2JQ+LiAiarSiAW1Vk29+3eFxQr/BWdNhjt2ixy4KNNeZOk", 1);
+            m_productGuids.Add("81u8K6ex+/GK/8dkCceJ5UGowE/ISCw66eALBHPNEkJgiwztBCOLKiBojE4XxdcM", 1);
+            m_productGuids.Add("fotuSLY9mN0rnwZqvEMEN/omXuoy7fI4FzHL7/sv8YIr+k/t9udUY/IcSlSViWhP", 1);
+            m_productGuids.Add("sm6EWuJMb+DYSW1Nu1mKOPIueeLjEebBUyZCpHswT3jga+dyCq0EdLUELzvRjSra", 1);
+            m_productGuids.Add("6eNRoFZgPlwxZQe1/lBwCBcyamUlAsVD2+ZnMDZm3z7u/SriKqIBYq8tc+TuQOuO", 1);
+            m_productGuids.Add("eEEEIoIGXscuCuyvIRbiz9N3f3vITgPi1EkWFQfAmngl6X6TLs6ymqtII/RkX9/m", 1);
+            m_productGuids.Add("srH7oIPwW0JbkEDrTuT9YHto68GhruffJNKq9pgQgwUiFXcnjZf1SB+kvaL0LovP", 1);
+            m_productGuids.Add("2NxiRyVcw80oa0EFPWrku6lzG26Yv6ETNlJtV7KLwsqsW7wLbQUDN7xSPAzTSeyK", 1);
+
+            m_productGuids.Add("Y0yN+ro/GltVdGMyOhHzpum75KrT0N4UEitCtydrfYPu4ztHI9+fJgbxq3hOUI/x", 1);
+            m_productGuids.Add("hDYGCI2OqoYtStFntbdhARNZ0/lj7xcj94ChRGv+UAePrul+GQpgbKGP5u+UvOiR", 1);
+            m_productGuids.Add("lVrXi2VyJ6wXvMmuStKVs5ThEuTGFnFUyb1qQYTmQ2b4+iC89B3MrZtKdnyyPYku", 1);
+            m_productGuids.Add("gA1dB+gL3vt/d2nN+kTt01maeI7eJ673rfarbnKJ+jRaN9UiORjR5+vMnKAADH9+", 1);
+            m_productGuids.Add("MW5gNzu3Jxdx5FeeSnLp2K3BahuiN3spr+9TUhBH5dc3q3TQgRO6wLyLlpwGGPCQ", 1);
+            m_productGuids.Add("wwlZqwut/Kn59V0WspUp6y30z+uGWlOOMJN0hr6giYMb5pdieyRMP9/j8w0phGDc", 1);
+            m_productGuids.Add("vgA3kPE2tRKse6s72lMNWp9SUaLBSUZ8u+hUe5jB/KRAHqbEtlqj0kYcofqMS/2R", 1);
+            m_productGuids.Add("oV75X6jnoJU8QKfXXLoGvM7Zx/wz/Vj5O2Cu1ruMza/+PRLXDcDO3OYG9VOG1N0t", 1);
+            m_productGuids.Add("/Vwmht783PmLC1mqI2vxPH/9oYVo14B21VjBIUOqg6kbb6CfxnUWKKSkxmG9z8EH", 1);
+            m_productGuids.Add("O1vZ014Gj7YK6BknEKtNWXR+Y8zwT81mOTX04fdUZ3bfYeC9fN5ReCq/1j/z/U/T", 1);
+
+            m_productGuids.Add("8YYqhTmlqrB2GaHme4Dj4/vR6Ow1ahTlCVVdUxQlarI5KBrYHE7olmjTji+vZ/ia", 1);
+            m_productGuids.Add("W6d3RYPhNsVr2rumfOSlhKswocIVe2x0Lkz/p09BkwYnIpjeMOtWJmNcfQG6OI6d", 1);
+            m_productGuids.Add("MKzbIVBlA6jQ1g8qORrzWgZv63T2+rjtJSd2Ucj1yXwx1j+0QoSX13CFbDPKctOt", 1);
+            m_productGuids.Add("3a0SUcFkY487Zdvy2rGvnfQ1s6Hffay8rr0R/gfMugxu7W6BCWqJrJvo/BKH1Nqp", 1);
+            m_productGuids.Add("MEvEt6a36nhELgsUmYPxJiJwYruaXY69DADXQ41cU83+1oPj9r7J8u7PY6FvtxrQ", 1);
+            m_productGuids.Add("57QGLSQINOBJha3FKBs5DKHtDGYJ+iduMjAZO3Wr9R4y+pnlCijU1zui35g1MdBg", 1);
+            m_productGuids.Add("AA9VR/FlyqLFsskVPgUZ6F4TOm6YJrZdmng2D3ZKsn0zvKopI580UV4QvfJ9bSji", 1);
+            m_productGuids.Add("cPeEJ/MZsQiwnEK4+7kHMEgTNGHCnp05feHPR80MyoH5INPaUxCBOU4tRmi1NgLa", 1);
+            m_productGuids.Add("UqTkFBcpbwC/WrDmP8rRwq6f0qXYXcJCDkQS0vP76XLHVOCxLKqS/yy9oWpFvQEL", 1);
+            m_productGuids.Add("+atrbG1gdpfbz0k36bPo2KhRsFNGOfWQmjpVU+goTkfACL/o0d6rkz4uEJcaCdkX", 1);
+            m_productGuids.Add("ojwIoqtjuLrRgdZWikPu/3SjuHQFg+22tTntCOgYY0YFwkpTJtxvg9DgNc5M4GO3", 1);
+            m_productGuids.Add("OSKpB5hme5oFIxBuC+mkX0Ouh/6bnQamV/pSDmMBQB01c/8JOpUFMryIgzQpDr3C", 1);
+            m_productGuids.Add("Vd1oz34NaQhE7/iX/fUcSRoZWCiESyP5zergjDi6mboXW00gnXwfWyQe9J+TjPsd", 1);
+            m_productGuids.Add("pyK4N23RgNSAqHyHCDYfVEc3NcSXu/JfUyOcDhnZmaYHqZkE3HKyCinzd8KfNU/B", 1);
+            m_productGuids.Add("QRWpSaOFLafmk0wdChn8layrgLd1A9N1sZAt/LBNivau0+C5ozIc3cdluFpYxa0L", 1);
+            m_productGuids.Add("lIU42qx/6MfWtKXUyRd1AqI7KpK+c3VFDsHm5pOMagsLirSzLB1y/7BreuqCpgJh", 1);
+            m_productGuids.Add("jjU5SjOYrewPrlX5VcRJ48pbi/5oLtRevQynybAcyAd35ZMwBsoHW92oO/D2Yuq8", 1);
+            m_productGuids.Add("4W98WHZ70Ljwfc/x3tJ4nxqkXYp560zG99ciXLBlBLTbqtx4mIk5pVy/V0GJmSuE", 1);
+            m_productGuids.Add("aWzlO9pqaiMOmgmyNHBAXnetcvWbc6FKSbi6O5Xv+vRi1AYwZAYYhFyP0Xf81wnx", 1);
+            m_productGuids.Add("NsN6U1ojaeZYoi918znijINfvENLBSMXx2UWdmNwVBqRcNLnbemP0b2bMWQGjU9k", 1);
+
+            m_productGuids.Add("cs9t0MJybWw7ZrbWiS+3wLCOZCQDPy1wybjCXC2rJKdjkv0+rJ8rYtXNoi/qcSkS", 1);
+            m_productGuids.Add("bOakD2sNc0GAeY/p91/JTtrKkGvMQG1edtSu4IlXS3wDJwglNlEOAdijFIzTzN8N", 1);
+            m_productGuids.Add("MGM3A3WS6WfAe/MQNMw9gSt4d3cyJ5itRlqtH4gorPdAhopXWsSRsZrhWswbiJvB", 1);
+            m_productGuids.Add("v71eoIrJ4uyv9+yBZ06/AxshHKbrbpJskWSHiHNuzClnm9BWcQUSmTRRi9DcKt+f", 1);
+            m_productGuids.Add("xe3lI6C2pnMAR8KX2SCWykrv4tX1Vm4M1UnI98/Aq/P/K+O70ffwGcNRtgr17ltI", 1);
+            m_productGuids.Add("Rvv+XVl81YU5bWu2jyW/DwWMF51dCyVpUwKUM9ozf+58uLAlZ5zU66Reo+XUDeFH", 1);
+            m_productGuids.Add("MoBmBptuoT8XQ5OJjmHy5QY8fOZIGnsgJqKzj/8nxvEt+OH5g4TdGQubMX1z6FWU", 1);
+            m_productGuids.Add("yXIKqzu1H36izS7KSAjJTuKFg9k7mzLm/1/cjugOmUncMzNAi775V/Ec9F9yVQJz", 1);
+            m_productGuids.Add("I2e5O8hJTywRBCDDCwmjXHqi29HNRsLwd+wZLPym67qfjx7jmsASKvqpMtu3U7Om", 1);
+            m_productGuids.Add("ePCZWY2jlPl+uYD4hb2+BesDzTnR0bNFcELND9nw/J/PHdEjtfkYfSstq33S6f/6", 1);
+            m_productGuids.Add("DzuhHrdGVW3dNQ40tY3a1vEAWT8Ma/IQnimQe0qpMeaKdPi8eLZN/CTCYMzgDve7", 1);
+
+            m_productGuids.Add("yNPPG0DoDu3WkmZUkRv6qtjVq5n6BsE9G9gIOmZ5Q+QRvKM4OG8ZFcu2SrGQs+6O", 1);
+            m_productGuids.Add("GivNi1oibCYCfFm1udadc0pII0v+LdkGeLOm+2S45h8Ot8rEvAAKQDaIoUhC1DYw", 1);
+            m_productGuids.Add("DwmGx3hqsGdbtgT8CFN6OUTI0XZR/y8rWqTENf0O9AUj9bUJyR4AJJDeY1BLtC63", 1);
+            m_productGuids.Add("Ftu42dGo28hnu9JZ/fMComWOjx+t2Tbfd8+zCNl4XXwoXPvgTS9sXLFDNsenxr0/", 1);
+            m_productGuids.Add("ggDYpFz1dLOoSkhmgYpbwhmMK5FvhYAkOxVXMcUaIGVnowE2rjQaNOQEG8bOZOUs", 1);
+            m_productGuids.Add("8kWNaG2Lj9ZEox2d9+6RKbaZoomsMUtIEF/suLF6OVElUQYmt2yoSwM6/M6B7rYv", 1);
+            m_productGuids.Add("vm3wAJfvcu6dUCLeenvc7YbiLOuVztsbR/joeUgWs99nHzlsaageDABdgsEDJU9v", 1);
+            m_productGuids.Add("8FYGxrBBESO/MLQf3PC5vDT/0AjtIsziNwe2wRySIuNv9Mby0TjE30Cb/QS2P+JI", 1);
+            m_productGuids.Add("KnFWmrzJU8ng1BBp7N8Ug2Qk0LMnH/opbZMbFJVRnKioQyZZFW7wdVTXxab9iDie", 1);
+            m_productGuids.Add("2AmVQ6XgB4jdijXYwDnfjfPQlMNLGCYrYwDGnnJqPh/ljhUvn5I9sYcRODY8pPyw", 1);
+
+            m_productGuids.Add("FzpETlldJArxrZ/CEyiPkuwT3MAWlEUDPVRbOzzGEDvFjlyeOHaeRNSL6+JD72Wg", 1);
+            m_productGuids.Add("SOxkFGuG0m6a0JwZtHhwkhOC8d2rE73LdoR6VSX4eBZSl46b74XAt6jmrA7ff61L", 1);
+            m_productGuids.Add("Y0uB3wnVsRiGLRqxRlA58DWTyjQb56Nn+PP+A1DTHrufMP9gI9UNZr4h5lcO7JIi", 1);
+            m_productGuids.Add("OmoDMy+HFbSlfXFiXe3LyPD7TXfdUvaJl2cdXYetUZHHq/w2QHlVb2qypH4f9htv", 1);
+            m_productGuids.Add("Co3N01CBOuIoMkQyYjRThMsbqNwXLBg9QciXynUl5WBAXyvjGHYYcW708Cza2Zs3", 1);
+            m_productGuids.Add("33CTK+B9YeTI/1lJ5X5ivBKRY0+ujTzAjz82t2z+Q6UOaZDU2e2d5Y4GGRcBlVm+", 1);
+            m_productGuids.Add("MqNUZeALjj8jLxYl3WCCZ8MtChYj6/SiIr7k0SqhxkCWhcf/xYxCK6WVYa3OqZVL", 1);
+            m_productGuids.Add("/51dL9X0XTPRWjsRQAdAwwreHu4bKVvqi1GkzHE599VoREGxjQqpIedS28jp/E5h", 1);
+            m_productGuids.Add("1lP1eeqGv2FZwMh3dN5clh85K15SD6l1DcIdvGvudVzQfZ3bErk0EBSqMvZbA10f", 1);
+            m_productGuids.Add("RjO+2nRhLAXUCBKUGOkpSViBRNfX2kOEDV3R1GPYnHyMphuZwWlqcEhw7l9RlBPt", 1);
+            m_productGuids.Add("QBbSRLzjbLt81nHowWvNf+BV9ctO/CRF/n7+ZGqBEBf9+tru3SCHWHcT4U7kNNhn", 1);
+
+            m_productGuids.Add("eDxj91IUj1qrSEsbc0XqU5s2stqI+gYNcN319/rji+egUvvrrPtcccj4i7PZBwZ3", 1);
+            m_productGuids.Add("wQfz3t/jWVlgrmDiW9cL8TrybkInOsGsKGHMoZRTfkF5Kml0lq3DM52aUojSJY9K", 1);
+            m_productGuids.Add("fSavOHlvl+yiqKVA4GYap/OZc+M92nYxuwSLtZlSs6dqqm7+FgN3HLAQLQSi7Hzi", 1);
+            m_productGuids.Add("0MYBuXs25jnSi8LuI516L1O0uvzhn+DLSR8zbQhg+GKtJ7Wi+W/Ep1/LjTsUCrLl", 1);
+            m_productGuids.Add("d4v496B6KJeY0SkzmNB335fp+KUOsHS8sOy0sx3RCOSJoUFqbGMdGaPF+OXK/5Qc", 1);
+            m_productGuids.Add("oWuHZEJptxtCnOaRJLylZhhykyPpp0/iNJ3OjUPqvmIePGFL/8KbMHnHfRM0+TzX", 1);
+            m_productGuids.Add("YGtS32el4uiL9J+r+Y6Uy9QTJzNP40+sbY6OJKjxFkMRbIBChFbN1mPfEVQEPf7U", 1);
+            m_productGuids.Add("CyQ9i+xFrnFlWZLd87ZRn0GzDf7mX4OBUYN7QBbMQh/MtQUuy11SB0djKoU3Rv/t", 1);
+            m_productGuids.Add("LLIW797NnyLJRdZnAhgIZTqID75xyLfBBrvObR72trHd4y51Y9osKubHQqzRoZ0E", 1);
+            m_productGuids.Add("H519+yZO39XKK4yznxk5b7wTisWIWuvkFB+LS9b5wdMh18XyQMdi9lnLTE0AbYP6", 1);
+            m_productGuids.Add("o87lnd61qW7yyiO//vnGw9x/+iMpKUJQ6PCeCrTBZq1Bbsjh2AzXPs11bE8j8e9j", 1);
+            m_productGuids.Add("iTa43CHIGa4ltsKCAFHIbZDzeJrTfL01QBTO+fYgpH0qyi0S9IZINyvkEyFx1vZx", 1);
+
+            m_productGuids.Add("zJdxSdnpYbhcWcP5FHM/4JFdHcSUk6DKxTaJMOKSyq9pBE+s/AYBuG3ZfJTbWL2Y", 1);
+            m_productGuids.Add("pvwTDECbCI8BV/v5OiQ6THs8oo4wsHqdMKMvaLZSAcPNXf0NJ7Ann/iqqTp4rR/Y", 1);
+            m_productGuids.Add("nPllUzNM6P9Q0C9kinCzmZWwvA1bNfgK+3JHjgNC2/k5S/Q2t9yIW4nK7gTgPTdB", 1);
+            m_productGuids.Add("UzRZ//6efQP5So+5eC8IPbIkGGEBimAxO/IfOkf8cPsnJeRi6mKcFBehcyup6lBQ", 1);
+            m_productGuids.Add("o2WGkZDGflgXe0n8Am6vWCL7v6WNeuH2CclvX6OvAJVk7EW9fX/Y8ebYnNuAzH7a", 1);
+            m_productGuids.Add("LSVZ4tw27wXoXMyh7f3JaGWdQt5NGIn6AUaOqAQvzuY0tDx49LXx3L76PkOT3Ul5", 1);
+            m_productGuids.Add("xFrD4D7IaznnGvFf2OkWmApb3C6t2JYMG0sX+58HT68jsFOe2/z4BW3F2x1lY/FM", 1);
+            m_productGuids.Add("ah/AfXqbjVH5EnfAU4aeJ3w6GVFpacMp+HDYNbyDYITQ8/atDCnEJd4ugyc2pHLu", 1);
+            m_productGuids.Add("L6X+Bj2Noj8eXLCd2sQdOg51irChqyp6vXA7cO6kUoTBhvp6wn0sswcEClOXnvLx", 1);
+            m_productGuids.Add("lApUzZ/njNFzkxbai/YrNBTebK8ETZtQrLwiK1ld6Ek2w+mDKQiJx6WR4fMn0kd+", 1);
+
+            m_productGuids.Add("0d2opUaFilPXz9aha3rJjFoJo70YED54EKS/95/Z9KH6ZyZHj/GBxKzKf9nam40F", 1);
+            m_productGuids.Add("QU46ddsBfOXDiispNVFgC2aVALWGvFJ0sr7tdWjY9cYsOt4Y0gXR3dBzSmlydajB", 1);
+            m_productGuids.Add("CFC/J3N8odHMPbveA2b3LS8OcEGL2ZLG7r6gntgNxj0JDoK6OL5fQN17YlHa4Ygs", 1);
+            m_productGuids.Add("hNFdKwDl+j6R5ShjXNPsKzVFC38Sd0SbeoQw369rxgMwTmIhAQoXngtw7MWH9OLk", 1);
+            m_productGuids.Add("4EdmVk3LwgTb/N1114H+6WRto5ylmX7ssc1B2Vb8FY7Jc0v/yatJNLLQXaAgB8cl", 1);
+            m_productGuids.Add("7q+rfoTmHtt+g9LJCkNhSDgGOszxsg9h3HVdCc4r6+i29j/qda0S1ED71KE8/VMw", 1);
+            m_productGuids.Add("w49k5grIhREcaDLefgafukmqNWy/wNumhPrLLAKdZytDWynFdF1BHKWMC4Pdat9K", 1);
+            m_productGuids.Add("1AFs7JyFkRUcvtQ2AVksU1kWqPGpjX2XG9NxPAMWuegnPibrALmx6sNE5CXO5GLW", 1);
+            m_productGuids.Add("ZUtMAJaCpQIXQbTCxxACnwfg0d1unBml7qvlWtEOVncgKRuWzGY/o9wdyQAm7FrE", 1);
+            m_productGuids.Add("yh0oLfNNbNjrSlOGy9PMxlKRHLxpuLmJv/IfaZ8YNly59mND8eOVkvphALx66IC1", 1);
+
+            m_productGuids.Add("uwXhciwfjbzUdgbNcnJon0LT3b1bdiEqXCiF1jWWL6tYD+w3XIUkkrmoxXOQzd11", 1);
+            m_productGuids.Add("0rrkRWMNNUb9C2EutSnQSd7GP2HUDh8B68fsN8CDlWOO8ZiRriTn9yJvUypi0bnM", 1);
+            m_productGuids.Add("bpAJrxP69akNOx6yIMLOvjkoJ5nfKMZ9xCiKDTkMGtnCwt5ZEUMeSEAPbPLydAOL", 1);
+            m_productGuids.Add("FyeapAiDwTK1cqmNdz7eeBbY7Sem6kujob0QhuqMnv5ObfHc01gpcGwhu7BGrDF8", 1);
+            m_productGuids.Add("HPOr1PNEK7CbhAbyxLrxwL9pJReVnq6FXq4tKG3RWcTg5h6wf12r/sNkU0ztGTd/", 1);
+            m_productGuids.Add("AzYEao+KeaUhsYAjNE6KaQq+bae5AwqaHBi2qusOLpHWRTUE31TF/CgrH5zzWwkj", 1);
+            m_productGuids.Add("qZ6lS61O4c8vcV4HyT24Di9h9hx5wH7gaY2hLn7hh1bciOHFrr/ZDtyqW2nIEnCw", 1);
+            m_productGuids.Add("6RaskXPnIbz7TRKdNJ1EkdThrKeYwoN6HzBVyI8V4BfF2t/X1w8CYdObq4bGMKMB", 1);
+            m_productGuids.Add("5XeJG9fac2/Df5RnvUp+SLhpbPiFVRJzJc/P1COQEK+jdRQcOif8Ue3Eq4PfAE8w", 1);
+            m_productGuids.Add("4t5/zkTNTB9aJuj7a3wjpChXR5+JvTKL/6YaTV47ezPRk7yJFJGhNKdYMVIUBPEH", 1);
+
+            m_productGuids.Add("/JHoscguyv29m3tLmlD0OcGYFjOmk2l8gEtYl8AhGb8fi1Vs+FoP93Yvdxox93tU", 1);
+            m_productGuids.Add("9SVLLETxNA0vt6LfH3PwNKHeth2sjBMTc9SrQrgHM+CggJV1Mh0fx2NIEyM+UATn", 1);
+            m_productGuids.Add("Gd7ZvvOSY1gPestxRCKJA/wo2s8COMpC5MPebR57Z7ZVk79Kkm+wr2P+wBAM93lL", 1);
+            m_productGuids.Add("fIeAnpALW4rqT3L3HEe71YmwjyjHLRwZqH8wi/ULPcp1AZ64/9jYf2Kzyi7lKH9h", 1);
+            m_productGuids.Add("PPKRBH077ve8JkmingCy/CLjJ660AhptcLUvITL5TlnsHKCT/4FiOHv5GQgAyB7b", 1);
+            m_productGuids.Add("kLu2pR/yK2gGgN3lFfdSG+0URBiOwSJMMnpx/uKg/5nj0fC74AmluizjYflKdKv9", 1);
+            m_productGuids.Add("cYGT3g/eWM+lEu9R8/qXnaQ3gLV5gDsYdEtMY1Wt8x049X5x5xTHSmAvdLNjFH86", 1);
+            m_productGuids.Add("kbC1QtBX6nHGxVsC7i5dF8lGNqPK9gc3XF7KKDHwWpc4/AJ8ylxITx4GFcYahHK2", 1);
+            m_productGuids.Add("KKKmLENXN1oD2Eby0no8kak8B+p3FGAaqHBth8fV/lVHVy9jiaKFUUXeKs277w44", 1);
+            m_productGuids.Add("s+GLkaCENZ/AgccKrbq8zJixOj7hpdJSlOcbRKA1DauOFUjKmIBcfD8xNOwdOPPi", 1);
+
+            m_productGuids.Add("Pr1OwPF2MHaVEWcQ9o0bwhW/Tk08pPFn13uPa/ZdEUaS8VFuPFu1ZznX+UHP5UC4", 1);
+            m_productGuids.Add("rGr347mPjqMrhl629KwzEBuxNeSIHkAGfdcDILo7M7osIjVGbXEVYBcGhVjxbXvz", 1);
+            m_productGuids.Add("HGHoTOKxvRYxIurXCms7ywgiWpykwzWQma0QOslsOz2RsGng9QjqgotCtEKLqGmf", 1);
+            m_productGuids.Add("kJeee8S9q75i9PD10xJmYDka6qnDXIruRpXuVCm+xbMTO95IVwu02LgJ6d1c5dEN", 1);
+            m_productGuids.Add("RLbrgcQhe3gKHLqZ1yrgZQwMLT1Uy895Cq4P3K09WEeOaQY5BSbRnU/VJMd54m+D", 1);
+            m_productGuids.Add("FgtGUy74kKDLcSfQlbwtCKDfGLhnOPCwLdNg8W4wPOllk6tS66MAefRZaUKkfICE", 1);
+            m_productGuids.Add("OEFTdKqGQ+Lpkk8USEZcBXF59GpB4ZUF3nR7pBMAv2Gq+DxjQjagO+pe+VXeqRUh", 1);
+            m_productGuids.Add("kGX9PV74XBWTTgd1/v9Npd88YKk+V87kx0HqDvYTNSHJGrwQsxhAPIV4wHNz8VCR", 1);
+            m_productGuids.Add("pJLRvDSIJoxuLPqLWP1B4aC9QMCSPdRPl9KXNUglUs4shKtIfZ8He7+QV8enZ+bh", 1);
+            m_productGuids.Add("n/wqS9OMQI/5sxjDm34KwgCnmMTvP2B0/DC8LBtkjk8OIwFzEiE+Mga9hnZv87N4", 1);
+
+            m_productGuids.Add("1w43zoTRTtLxig+g41MX36Z4XZP1v77Z6WfPa0BkWVrSF4vX/sZYtcHGTRVg4m+P", 1);
+            m_productGuids.Add("cL29vlhOT7LKE7wyhOIzxZP1oqpy4GujkTQ8zrOHPggav9g+ZuI7nyllfaTBHtHA", 1);
+            m_productGuids.Add("v38k/b/0eztC2JgPwviYPxtX6vhM8CE545knpW5HXotdtkEpF3hTsYV+zmE8DgrC", 1);
+            m_productGuids.Add("tbmGnNBWfPQRN9+UIoPEivxOvR0COymeWi6IPYFaRqEvHoIHCOGLGBoxOish4iBg", 1);
+            m_productGuids.Add("49fjuYQQk6/Jz+9SYnXFwQn4oOCSxTnK9TneVE38hcvSwsfNjngHseLycgwJQXw5", 1);
+            m_productGuids.Add("G57R2OUjQfjYL6c/mZkUbJHqh2Nj/OVm8ohM1clXHtp4/2kKo3OqhME1oA7Ej/8o", 1);
+            m_productGuids.Add("0wwnKm1R4EZjhnG2YSWQFtmEVc0iwOwdhP+KkvSE1GXWKnoOyqmCP1QCm4fxRWFv", 1);
+            m_productGuids.Add("HeWjEDtvPSvTBr0v7Js1Gh4yeLOA6hxwpblo5hvy49U79sztQb/LG6zJ1zPCavLB", 1);
+            m_productGuids.Add("umNwbsv3Ul6/hcmhcrU5mKX0y/MKOpYG9w6vgTy6I3TgUsdBRMswgYIbxT7sQx4i", 1);
+            m_productGuids.Add("weqtHthbqOw+dT+GrIiwTCPGNgVrGoQpAZahfeDftl+aKAPTXDgmE1npola6Xl61", 1);
+
+            m_productGuids.Add("N4ciZ36O4yRsa8REDBQfUeAQ/TBw3zbCAazTq/K8CkOZcnqiquk4rfGTdxo1UaGN", 1);
+            m_productGuids.Add("pRtyJLCzME7oOsucmBdiNaew6UyXRl3RKibikYnfJBLY3igQLYY3PtQVlhZlTg/b", 1);
+            m_productGuids.Add("QjNItl39FoLCjMXZJb6/YDTxySWnahi7D3N1lf158ETSLQ9pZLsPgDUsQG1NVeUB", 1);
+            m_productGuids.Add("AaoGh9FaqR/v8019BdKfLfdHhoOFCRgYWCEqZcrVSeH9qRGYSu5nM3WlPjrjPQGK", 1);
+            m_productGuids.Add("x2e1kqldzOQwx2Baih6v8uz6t/Of/whkr7vckP0pKphF7ImXyexjAewZqpjY72kG", 1);
+            m_productGuids.Add("NleieRcROtGudU5HFFf5w39ljVfF8KoaPrUAZOCvdQwkXamGPFFS/9zKhSGz+uz4", 1);
+            m_productGuids.Add("v3bo8HI7JIR4vXPutMzrWMSAfv5fZUIaJ56Ds40iAhAP242MRQaE2a2gCgGkHdYp", 1);
+            m_productGuids.Add("OaFL1o8tVpum7D5z2wAI09Jd3lQYM1P+qOmR+tIOeiFy8SaIJl6iQxnvv24EEeco", 1);
+            m_productGuids.Add("fHe/HVWaCzwPiaCfvnJ07pgyvQ4lKwpCPoRuoh0AaJIttM6UQkCSYhRlyK2oULFt", 1);
+            m_productGuids.Add("7PiJ26Wu6A+Lyr+fqbw5X7qvglM3VgkYGXD01jUva9xZzDFZtXTT9VBA1joi6GAt", 1);
+
+            m_productGuids.Add("ilYFaszGFEvyHIZwlTvwn56QT48M1XXr25oGghDO5fTFcdzc2NFK854KKpxsT9od", 1);
+            m_productGuids.Add("Y1LrJ84D0xbwIj2ZqG9UaWMrXDzTEk3OEgnBk6xiAg+bfLPduii+NCq4xfDqW3Wk", 1);
+            m_productGuids.Add("Wg1JKKp8CJkmKTLr/qGmupNIK7rFwSyMQKUPsnGJ2G/sMrYX1XfjjS9HuliA36n5", 1);
+            m_productGuids.Add("YckAoV9fBtLNUvPQpfo6jnrTlwdfNGvsbdfKsrYIRLxuboBDeu0VhTXgk37XQ9tv", 1);
+            m_productGuids.Add("3joUoCQYvdbQvQn9sxE6nAAwPBwx7aozB9N4q0ghCd8Kh+hPX3Ecv81CEuMhLRmA", 1);
+            m_productGuids.Add("LpBZr/qL72pdE3KaxtAVjmF7VKeo/zViRka9SLfzmzavGFex1mX1o/p8tS/t0Jwr", 1);
+            m_productGuids.Add("3QirfvwGEz+l08qPbwoXWMXVvIwYub/CMDS2U45QNNyB5Ctr6ej539uWPuugQxp8", 1);
+            m_productGuids.Add("Q6pnqK8MWDxAMcbtaKIY1+yh2U43NhZ7hCwYm1vw7+vHvdghMQjs3A9QIAsZEVoi", 1);
+            m_productGuids.Add("O8NxJOMtXk6+VlT9N31rbbu2Ilz/gT8l7Y6v2SI40ZzLtRWyrjqdWNg+ULLRhN33", 1);
+            m_productGuids.Add("koS9Slgl7RyuU0q+NOLCz34ItqPjwFt6KY1rblhMQlNoSVfLpSJwMQeTfW13OGAc", 1);
+            m_productGuids.Add("LkW6WErBG4kFekxeE57mZXbdZ1Ux3a7ya7VsF6CWZrekytaJ1sYmoMBgOzNnjRHA", 1);
+
+            m_productGuids.Add("khtAh5EChdWdCOYnGGJgoHTi4f1Ol8RzSnKuRVKAmEVDpT1smQ/GD5q4e4MfRDPR", 1);
+            m_productGuids.Add("rdJSrzgbxI4J/+IGtwg3r0VR1W6Z06m2FWdbldqYmEtCfdgoxqmMVg/ZjCkkUQ6v", 1);
+            m_productGuids.Add("UztIqGcmlwxxztzOZQloz43VZCy7eoaltF3YVJQlbiV7G+MLoPlhUvUyOA4sRIwP", 1);
+            m_productGuids.Add("/9Cxe7bdWjSXx98d6lxnSXQQFNLvhliUFw+ukm9Z+cRcExhKAEarFPqNw7UQHn4n", 1);
+            m_productGuids.Add("ceOnYFTKBEzxygLbtBcY/JhRSVENJBRttYJQPOwnxV9rYrCCzFaeoSxCnEWpkNBe", 1);
+            m_productGuids.Add("KtaL+Dg8+enoKqqSthSIDSkOzx3Lg9kbTGDRNYNFf8j8BrC9xmhpTPLrmpyQ8zAq", 1);
+            m_productGuids.Add("l2B1Q8ZBOlepEfaD6OoJSAszIJQlXJT+7hhgV29QdJiIKr94qw9RJ3wzAr7vBfkN", 1);
+            m_productGuids.Add("pY2YrOQa0CXgw3Epltq2EDBpgG/hFMAhQCmeLfsx8Pn5NY7doWRYTiWLHON8fdf7", 1);
+            m_productGuids.Add("yEwqjIRZJ8uoWGWSvnFurTDZnl3Gn4icoHhMlPVLlULzVUI6EPwmSMmChMSwEYmi", 1);
+            m_productGuids.Add("+NmjA3JgoBKUtNG8Nz4bXsLTQbCvVCLSd+/dMEjBOgynt7VbZGBoNr4e2ulsh6Bl", 1);
+            m_productGuids.Add("wNwG3wIbs0/yDwRc0SSYmaPiUaKMMGUj/4/gzsQeDudYFSfDwfnVihb0rfLsqlfO", 1);
+            m_productGuids.Add("PndjTvqIqTMUQKQxTqHdwfkte8NlMI90jj/vrgnZNCRvifZu7/+BrH3APx+Oejd2", 1);
+            m_productGuids.Add("AA9UWsGm9zOPdkQuyVmpHPdtEFp2YDkQpB4McFpjRSi09W22ktir+dCjky3+77TL", 1);
+
+            m_productGuids.Add("18BxoJAc3ryC/nOVPPcjN9WsfVjSkbP/K6fx3ZpFr4hvwNc5c+34k9kHOzUffx1m", 1);
+            m_productGuids.Add("G9yguMOqcYrBsdqmC0SOdxD/GdsXMr9jV2cHl5Rm2lp+X3VSbnGnqXHhtnMvc/JW", 1);
+            m_productGuids.Add("4ntL5eWlzyZuAN21HE85vcYp7mh97L9wAmc5VoXpTIPlB5jjQEAUn7xLiUWsficJ", 1);
+            m_productGuids.Add("2kgh5ihDlQmF/HL4s/dmhznfM5okuzaOE+OSRSE5HcavZZ+iFjB9m06tqCil1Qy4", 1);
+            m_productGuids.Add("oU8J4+3rrM3ATuVvNXVp+fBfJNUs5AUOzf2Ru4b7Tf4+aidlNYkomQJROTiHLFqM", 1);
+            m_productGuids.Add("a5G2irnImWkDqv0FivGYop35S6V+l/IOy8FGIEA18ZmJWTlYaWzh9qMgcLRlipXe", 1);
+            m_productGuids.Add("6pkv5NJuK525dnj54HuIfp9B5wb0umajgrOwRNX+BQ53+0W99ffCqxgkczHwhO8/", 1);
+            m_productGuids.Add("u4G02WGpI3crBnlEPIOaubcSGhmwx6H8S2PpbuTNy3+aYHe5RwgmjHU11JuL6uOH", 1);
+            m_productGuids.Add("v+MHy+gSeDfQDtUGGjaoTuKU5GIHCZC+RE7rbCM+LCeFebdGtj8tXE4mWtMOp+dv", 1);
+            m_productGuids.Add("uFOCGLct6paIr4iYJIcAQjj/S53S45OQr1ZHALdh55uVwMlOXTzfTs3BhBViFmaM", 1);
+
+            m_productGuids.Add("S7HlAO6ru22AF6amTqJ+2apqOV+Gzp50wFrALzgMs4mgyGYt34vPgEVMhrfPvrzX", 1);
+            m_productGuids.Add("vhxSGL280DyrVUdWhHX5xaxdPNEh4FtUoV4gBaRQqz0jWD2rQgRZqFMDRFejBnjp", 1);
+            m_productGuids.Add("APvb91X+6wCyheH+MIylkIVEQNQ4S3+rFfz2mm/yn713uXeIqVriJd+m3K4XjXxw", 1);
+            m_productGuids.Add("IsgsCsc8sjkt1I8K7239wRIKU7T8+EuVNx1jMmYz8iqBX/sOx1NYKEMXKbuOP3qj", 1);
+        }
+    }
+}
