@@ -49,7 +49,7 @@ namespace SystemLibrary
 		{
 			if (m_textEncryption == null)
 			{
-				m_logger.WriteToLog(LogLevel.LL_ERROR, "Error. Could not get the registration status!! TextEncryption is invalid.");
+				m_logger.WriteToLog(LogLevel.LOGLEVEL_ERROR, "Error. Could not get the registration status!! TextEncryption is invalid.");
 				return REGISTRATION_STATUS.RGS_BLOCKED;
 			}
 
@@ -69,7 +69,7 @@ namespace SystemLibrary
 
 				if (myProducKey == null)
 				{
-					m_logger.WriteToLog(LogLevel.LL_ERROR, "Error. Could not create the path in windows register!");
+					m_logger.WriteToLog(LogLevel.LOGLEVEL_ERROR, "Error. Could not create the path in windows register!");
 					return REGISTRATION_STATUS.RGS_BLOCKED;
 				}
 
@@ -86,32 +86,32 @@ namespace SystemLibrary
 				if (myObjCode != null)
 				{
 					// the register product code is found
-					m_logger.WriteToLog(LogLevel.LL_DEBUG, "The register product code exist.");
+					m_logger.WriteToLog(LogLevel.LOGLEVEL_DEBUG, "The register product code exist.");
 
 					// check the expiration date
 					if (startDateIdStr == null)
 					{
-						m_logger.WriteToLog(LogLevel.LL_ERROR, "Error. Could not find the full registration information! Block the product.");
+						m_logger.WriteToLog(LogLevel.LOGLEVEL_ERROR, "Error. Could not find the full registration information! Block the product.");
 						return REGISTRATION_STATUS.RGS_BLOCKED;
 					}
 
 					if (endDateIdStr == null)
 					{
-						m_logger.WriteToLog(LogLevel.LL_ERROR, "Error. Could not find the full registration information! Block the product.");
+						m_logger.WriteToLog(LogLevel.LOGLEVEL_ERROR, "Error. Could not find the full registration information! Block the product.");
 						return REGISTRATION_STATUS.RGS_BLOCKED;
 					}
 
 					Object myObjStartDate = myProducKey.GetValue(startDateIdStr);
 					if (myObjStartDate == null)
 					{
-						m_logger.WriteToLog(LogLevel.LL_ERROR, "Error. Could not find the full registration information!! Block the product.");
+						m_logger.WriteToLog(LogLevel.LOGLEVEL_ERROR, "Error. Could not find the full registration information!! Block the product.");
 						return REGISTRATION_STATUS.RGS_BLOCKED;
 					}
 
 					Object myObjEndDate = myProducKey.GetValue(endDateIdStr);
 					if (myObjEndDate == null)
 					{
-						m_logger.WriteToLog(LogLevel.LL_ERROR, "Error. Could not find the full registration information!! Block the product.");
+						m_logger.WriteToLog(LogLevel.LOGLEVEL_ERROR, "Error. Could not find the full registration information!! Block the product.");
 						return REGISTRATION_STATUS.RGS_BLOCKED;
 					}
 
@@ -178,7 +178,7 @@ namespace SystemLibrary
 			{
 				// After an exception the method returns whatever status was last set, which is
 				// blocked unless the trial branch had already finished.
-				m_logger.WriteToLog(LogLevel.LL_FATAL, "Error. Something is wrong. ", ex);
+				m_logger.WriteToLog(LogLevel.LOGLEVEL_FATAL, "Error. Something is wrong. ", ex);
 			}
 
 			// return error
@@ -192,7 +192,7 @@ namespace SystemLibrary
 		{
 			if (m_textEncryption == null)
 			{
-				m_logger.WriteToLog(LogLevel.LL_ERROR, "Could not register the product. TextEncryption is invalid.");
+				m_logger.WriteToLog(LogLevel.LOGLEVEL_ERROR, "Could not register the product. TextEncryption is invalid.");
 				// Without encryption nothing can be stored, so the caller is left in the state
 				// that asks for registration.
 				return REGISTRATION_STATUS.RGS_REQUIRE_REGISTRATION;
@@ -210,7 +210,7 @@ namespace SystemLibrary
 				string[] splittedVariables = decryptedString.Split(delimiterChar);
 				if (splittedVariables.Length != 2)
 				{
-					m_logger.WriteToLog(LogLevel.LL_ERROR, "Can not register the product, because the register code is invalid!!!");
+					m_logger.WriteToLog(LogLevel.LOGLEVEL_ERROR, "Can not register the product, because the register code is invalid!!!");
 					return REGISTRATION_STATUS.RGS_BLOCKED;
 				}
 
@@ -220,7 +220,7 @@ namespace SystemLibrary
 				// check whether the code is valid or not
 				if (productRegCodes.IsGuidExists(registerCode) == false)
 				{
-					m_logger.WriteToLog(LogLevel.LL_ERROR, "Could not register the product. The entered register code is invalid.");
+					m_logger.WriteToLog(LogLevel.LOGLEVEL_ERROR, "Could not register the product. The entered register code is invalid.");
 					return REGISTRATION_STATUS.RGS_BLOCKED;
 				}
 
@@ -230,7 +230,7 @@ namespace SystemLibrary
 				// GetRegistrationStatus has created the path.
 				if (myProducKey == null)
 				{
-					m_logger.WriteToLog(LogLevel.LL_ERROR, "Can not register the product, because the register path doesn't exists!!!");
+					m_logger.WriteToLog(LogLevel.LOGLEVEL_ERROR, "Can not register the product, because the register path doesn't exists!!!");
 					return REGISTRATION_STATUS.RGS_REQUIRE_REGISTRATION;
 				}
 
@@ -253,7 +253,7 @@ namespace SystemLibrary
 			}
 			catch (Exception ex)
 			{
-				m_logger.WriteToLog(LogLevel.LL_FATAL, "Can not register the product. ", ex);
+				m_logger.WriteToLog(LogLevel.LOGLEVEL_FATAL, "Can not register the product. ", ex);
 			}
 			// return error
 			return REGISTRATION_STATUS.RGS_BLOCKED;
