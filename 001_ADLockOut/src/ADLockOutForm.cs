@@ -894,9 +894,9 @@ namespace ADLockOut
                                     m_SearchResults = m_ADManager.GetADObjects(ADLibrary.ADObjectsType.AD_Users,
                                                         "(|(userAccountControl:1.2.840.113556.1.4.803:=2)" +
                                                          "(LockoutTime>=1)" + // locked
-                                                         "(&((!accountExpires=0)" + // expired)
+                                                         "(&(!accountExpires=0)" + // expired)
                                                          "(!accountExpires=9223372036854775807)" + // expired)
-                                                         "(accountExpires<=currentTime ))" + // expired)
+                                                         "(accountExpires<=" + DateTime.Now.ToFileTime() + ")" + // expired)
                                                     "))",
                                                     "&");
                                 }
@@ -937,11 +937,11 @@ namespace ADLockOut
                                 if (!found_AD)
                                 {
                                     m_SearchResults = m_ADManager.GetADObjects(ADLibrary.ADObjectsType.AD_Users,
-                                                                               "(&(" +
+                                                                               "(&" +
                                                                                "(!accountExpires=0)" +
                                                                                "(!accountExpires=9223372036854775807)" +
-                                                                               "(accountExpires<=currentTime )" +
-                                                                               "))",
+                                                                               "(accountExpires<=" + DateTime.Now.ToFileTime() + ")" +
+                                                                               ")",
                                                                                "&");
                                 }
                                 break;
