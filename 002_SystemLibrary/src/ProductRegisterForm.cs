@@ -29,7 +29,12 @@ namespace SystemLibrary
 			LinkLabel purchaseLinkLabel = new LinkLabel();
 			purchaseLinkLabel.Text = "Purchase the product";
 			purchaseLinkLabel.SetBounds(10, 48, 200, 20);
-			purchaseLinkLabel.LinkClicked += delegate { Process.Start(purchaseLink); };
+			purchaseLinkLabel.LinkClicked += delegate
+			{
+				// Mono's shell execute does not reach the desktop's opener, so there it is named.
+				bool unix = Environment.OSVersion.Platform == PlatformID.Unix;
+				Process.Start(unix ? "xdg-open" : purchaseLink, unix ? "\"" + purchaseLink + "\"" : "");
+			};
 
 			Button okButton = new Button();
 			okButton.Text = "OK";

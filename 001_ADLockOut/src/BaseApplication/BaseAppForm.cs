@@ -91,7 +91,9 @@ namespace BaseApplication
         {
             try
             {
-                Process.Start(target);
+                // Mono's shell execute does not reach the desktop's opener, so there it is named.
+                bool unix = Environment.OSVersion.Platform == PlatformID.Unix;
+                Process.Start(unix ? "xdg-open" : target, unix ? "\"" + target + "\"" : "");
             }
             catch (Exception ex)
             {
