@@ -1,5 +1,5 @@
-using System.Drawing;
 using System.Windows.Forms;
+using SystemLibrary;
 
 namespace ADLockOut
 {
@@ -7,45 +7,23 @@ namespace ADLockOut
     /// Asks for the new password. OK resets and also unlocks and enables the account, Yes resets
     /// only, Cancel does nothing.
     /// </summary>
-    public class PasswordForm : Form
+    public class PasswordForm : DialogForm
     {
-        private TextBox m_password = new TextBox();
+        private TextBox m_password;
         private CheckBox m_mustChange = new CheckBox();
 
         public PasswordForm()
+            : base("Reset password", 380, 100)
         {
-            Text = "Reset password";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
-            ClientSize = new Size(380, 100);
-
-            Label label = new Label();
-            label.Text = "New password:";
-            label.SetBounds(10, 13, 90, 20);
-            m_password.SetBounds(100, 10, 270, 20);
+            m_password = AddField("New password:", 10);
             m_password.UseSystemPasswordChar = true;
             m_mustChange.Text = "User must change password at next logon";
             m_mustChange.SetBounds(10, 38, 360, 20);
+            Controls.Add(m_mustChange);
 
-            Button resetUnlockButton = new Button();
-            resetUnlockButton.Text = "Reset && unlock";
-            resetUnlockButton.DialogResult = DialogResult.OK;
-            resetUnlockButton.SetBounds(10, 68, 110, 25);
-            Button resetButton = new Button();
-            resetButton.Text = "Reset only";
-            resetButton.DialogResult = DialogResult.Yes;
-            resetButton.SetBounds(126, 68, 90, 25);
-            Button cancelButton = new Button();
-            cancelButton.Text = "Cancel";
-            cancelButton.DialogResult = DialogResult.Cancel;
-            cancelButton.SetBounds(295, 68, 75, 25);
-
-            Controls.AddRange(new Control[] { label, m_password, m_mustChange, resetUnlockButton, resetButton, cancelButton });
-            AcceptButton = resetUnlockButton;
-            CancelButton = cancelButton;
+            AddButton("Reset && unlock", DialogResult.OK, 10, 110);
+            AddButton("Reset only", DialogResult.Yes, 126, 90);
+            AddButton("Cancel", DialogResult.Cancel, 295, 75);
         }
 
         public string Password

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using SystemLibrary;
@@ -107,34 +106,11 @@ namespace BaseApplication
         /// </summary>
         protected void ShowFeedbackControl()
         {
-            using (Form feedbackBox = new Form())
+            using (DialogForm feedbackBox = new DialogForm("Feedback", 360, 80))
             {
-                feedbackBox.Text = "Feedback";
-                feedbackBox.FormBorderStyle = FormBorderStyle.FixedDialog;
-                feedbackBox.StartPosition = FormStartPosition.CenterParent;
-                feedbackBox.MaximizeBox = false;
-                feedbackBox.MinimizeBox = false;
-                feedbackBox.ShowInTaskbar = false;
-                feedbackBox.ClientSize = new Size(360, 100);
-
-                Label question = new Label();
-                question.Text = "How do you like the program? Tell us in a line:";
-                question.SetBounds(10, 10, 340, 18);
-                TextBox feedbackText = new TextBox();
-                feedbackText.SetBounds(10, 32, 340, 20);
-
-                Button sendButton = new Button();
-                sendButton.Text = "Send";
-                sendButton.DialogResult = DialogResult.OK;
-                sendButton.SetBounds(194, 66, 75, 25);
-                Button cancelButton = new Button();
-                cancelButton.Text = "Cancel";
-                cancelButton.DialogResult = DialogResult.Cancel;
-                cancelButton.SetBounds(275, 66, 75, 25);
-
-                feedbackBox.Controls.AddRange(new Control[] { question, feedbackText, sendButton, cancelButton });
-                feedbackBox.AcceptButton = sendButton;
-                feedbackBox.CancelButton = cancelButton;
+                TextBox feedbackText = feedbackBox.AddField("Your feedback:", 10);
+                feedbackBox.AddButton("Send", DialogResult.OK, 194, 75);
+                feedbackBox.AddButton("Cancel", DialogResult.Cancel, 275, 75);
 
                 if (feedbackBox.ShowDialog(this) == DialogResult.OK)
                 {

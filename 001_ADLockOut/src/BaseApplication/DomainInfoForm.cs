@@ -1,14 +1,14 @@
 using System;
-using System.Drawing;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
+using SystemLibrary;
 
 namespace BaseApplication
 {
     /// <summary>
     /// Asks for the domain controller, the domain and the credentials to bind with.
     /// </summary>
-    public class DomainInfoForm : Form
+    public class DomainInfoForm : DialogForm
     {
         /// <summary>
         /// True when this computer is not in a domain: the user's domain is the machine itself.
@@ -21,15 +21,8 @@ namespace BaseApplication
         private TextBox m_userPassword;
 
         public DomainInfoForm()
+            : base("Domain information", 320, 160)
         {
-            Text = "Domain information";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
-            ClientSize = new Size(320, 160);
-
             m_dcAddress = AddField("DC address:", 10);
             m_domainName = AddField("Domain name:", 38);
             m_userName = AddField("User name:", 66);
@@ -37,28 +30,8 @@ namespace BaseApplication
             m_userPassword.UseSystemPasswordChar = true;
             m_domainName.Text = IPGlobalProperties.GetIPGlobalProperties().DomainName;
 
-            Button okButton = new Button();
-            okButton.Text = "OK";
-            okButton.DialogResult = DialogResult.OK;
-            okButton.SetBounds(154, 126, 75, 25);
-            Button cancelButton = new Button();
-            cancelButton.Text = "Cancel";
-            cancelButton.DialogResult = DialogResult.Cancel;
-            cancelButton.SetBounds(235, 126, 75, 25);
-            Controls.AddRange(new Control[] { okButton, cancelButton });
-            AcceptButton = okButton;
-            CancelButton = cancelButton;
-        }
-
-        private TextBox AddField(string caption, int top)
-        {
-            Label label = new Label();
-            label.Text = caption;
-            label.SetBounds(10, top + 3, 90, 20);
-            TextBox field = new TextBox();
-            field.SetBounds(100, top, 210, 20);
-            Controls.AddRange(new Control[] { label, field });
-            return field;
+            AddButton("OK", DialogResult.OK, 154, 75);
+            AddButton("Cancel", DialogResult.Cancel, 235, 75);
         }
 
         public string DCAddress
