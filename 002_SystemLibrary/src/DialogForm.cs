@@ -12,7 +12,7 @@ namespace SystemLibrary
 		{
 			Text = title;
 			FormBorderStyle = FormBorderStyle.FixedDialog;
-			StartPosition = FormStartPosition.CenterParent;
+			StartPosition = FormStartPosition.CenterScreen;
 			MaximizeBox = false;
 			MinimizeBox = false;
 			ShowInTaskbar = false;
