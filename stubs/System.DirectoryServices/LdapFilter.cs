@@ -97,11 +97,11 @@ namespace System.DirectoryServices
             {
                 attribute = attribute.Substring(0, attribute.Length - 1);
             }
+            long mask = 0;
             if (op == ':')
             {
                 int colon = attribute.IndexOf(':');
-                long bits;
-                if (colon < 0 || attribute.Substring(colon + 1) != BitwiseAnd || !Int64.TryParse(value, out bits))
+                if (colon < 0 || attribute.Substring(colon + 1) != BitwiseAnd || !Int64.TryParse(value, out mask))
                 {
                     throw Invalid(s);
                 }
@@ -115,7 +115,6 @@ namespace System.DirectoryServices
             string name = attribute;
             if (op == ':')
             {
-                long mask = Int64.Parse(value);
                 return e => e.Values(name).Exists(v => { long n; return Int64.TryParse(v, out n) && (n & mask) == mask; });
             }
             if (op == '>')
