@@ -119,6 +119,10 @@ namespace ADLockOut
                     ex);
             }
 
+            // Mono gives the toolbar's search box its control's preferred width, which is 0, so the
+            // designer's width, 150, is kept as the control's minimum.
+            toolStripTextBox1.Control.MinimumSize = new System.Drawing.Size(150, 0);
+
             // Both values are passed to RegistrationManager below, so they must be set before it
             // is created.
             BaseApplication.BaseAppForm.m_productGuid = "{4468f5e8-384f-4584-8139-11e89be96798}";
