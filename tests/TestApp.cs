@@ -75,13 +75,21 @@ namespace Tests
         /// </summary>
         public static DirectoryEntry User(string accountName)
         {
-            SearchResultCollection found = Admin().GetADObjects(ADObjectsType.AD_Users, "(sAMAccountName=" + accountName + ")", "").searchResult;
-            return found.Cast<SearchResult>().Single().GetDirectoryEntry();
+            return Find(accountName).GetDirectoryEntry();
         }
 
+        /// <summary>
+        /// The attribute as a fresh search reads it, where large integers are plain numbers.
+        /// </summary>
         public static string Read(string accountName, string attribute)
         {
-            return Convert.ToString(User(accountName).Properties[attribute].Value);
+            return Convert.ToString(Find(accountName).Properties[attribute][0]);
+        }
+
+        private static SearchResult Find(string accountName)
+        {
+            SearchResultCollection found = Admin().GetADObjects(ADObjectsType.AD_Users, "(sAMAccountName=" + accountName + ")", "").searchResult;
+            return found.Cast<SearchResult>().Single();
         }
     }
 

@@ -121,6 +121,10 @@ namespace System.DirectoryServices
             {
                 return null;
             }
+            if (values.Count == 1 && LargeInteger.Names.Contains(name))
+            {
+                return new LargeInteger(Int64.Parse(values[0], CultureInfo.InvariantCulture));
+            }
             return values.Count == 1 ? (object)values[0] : values.ToArray();
         }
 
@@ -185,6 +189,24 @@ namespace System.DirectoryServices
             }
             return null;
         }
+    }
+
+    /// <summary>
+    /// A large-integer attribute as a DirectoryEntry hands it out: its high and low 32 bits.
+    /// </summary>
+    internal class LargeInteger
+    {
+        public static readonly HashSet<string> Names = new HashSet<string>(new[] { "lockoutTime", "accountExpires", "pwdLastSet" }, StringComparer.OrdinalIgnoreCase);
+
+        public LargeInteger(long value)
+        {
+            HighPart = (int)(value >> 32);
+            LowPart = unchecked((int)value);
+        }
+
+        public int HighPart { get; private set; }
+
+        public int LowPart { get; private set; }
     }
 
     public class PropertyCollection

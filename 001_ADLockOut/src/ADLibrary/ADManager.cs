@@ -1,5 +1,6 @@
 using System;
 using System.DirectoryServices;
+using System.Reflection;
 using SystemLibrary;
 
 namespace ADLibrary
@@ -77,7 +78,7 @@ namespace ADLibrary
 
         public static bool IsAccountLocked(DirectoryEntry user)
         {
-            return Convert.ToInt64(user.Properties["lockoutTime"].Value) > 0;
+            return ToInt64(user.Properties["lockoutTime"].Value) > 0;
         }
 
         /// <summary>
@@ -85,8 +86,24 @@ namespace ADLibrary
         /// </summary>
         public static string GetAccountLockoutTime(DirectoryEntry user)
         {
-            long lockoutTime = Convert.ToInt64(user.Properties["lockoutTime"].Value);
+            long lockoutTime = ToInt64(user.Properties["lockoutTime"].Value);
             return lockoutTime > 0 ? DateTime.FromFileTime(lockoutTime).ToString() : "";
+        }
+
+        /// <summary>
+        /// A large-integer attribute as a number. A DirectoryEntry hands it out as an object with
+        /// HighPart and LowPart; a number or null converts as it is.
+        /// </summary>
+        private static long ToInt64(object value)
+        {
+            if (value == null || value is IConvertible)
+            {
+                return Convert.ToInt64(value);
+            }
+            Type type = value.GetType();
+            int highPart = (int)type.InvokeMember("HighPart", BindingFlags.GetProperty, null, value, null);
+            int lowPart = (int)type.InvokeMember("LowPart", BindingFlags.GetProperty, null, value, null);
+            return ((long)highPart << 32) | (uint)lowPart;
         }
 
         public static void EnableUserAccount(DirectoryEntry user)
