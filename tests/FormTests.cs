@@ -215,6 +215,7 @@ namespace Tests
         {
             WithApp(app =>
             {
+                Assert.Equal(150, app.Item("toolStripTextBox1").Width);
                 app.Item("toolStripTextBox1").Text = "ENGINEERING";
                 typeof(ADLockOut.ADLockoutForm).GetMethod("toolStripTextBox1_KeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .Invoke(app.Form, new object[] { app.Item("toolStripTextBox1"), new KeyPressEventArgs((char)Keys.Enter) });
