@@ -143,8 +143,7 @@ namespace Tests
                 Assert.Equal("0", SampleDirectory.Read("dkim", "lockoutTime"));
                 Assert.Equal("0", SampleDirectory.Read("rgarcia", "msds-user-account-control-computed"));
                 Assert.Equal("9223372036854775807", SampleDirectory.Read("rgarcia", "accountExpires"));
-                DataGridViewRow rgarcia = app.Grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Account"].Value == "rgarcia");
-                Assert.Equal("active", rgarcia.Cells["AccountStatus"].Value);
+                Assert.Equal("active", app.Row("rgarcia").Cells["AccountStatus"].Value);
             });
         }
 

@@ -204,10 +204,15 @@ namespace Tests
         /// </summary>
         public void ClickCell(string account, string column)
         {
-            DataGridViewRow row = Grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Account"].Value == account);
+            DataGridViewRow row = Row(account);
             MethodInfo onCellClick = typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance);
             onCellClick.Invoke(Grid, new object[] { new DataGridViewCellEventArgs(Grid.Columns[column].Index, row.Index) });
             WaitLoaded();
+        }
+
+        public DataGridViewRow Row(string account)
+        {
+            return Grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Account"].Value == account);
         }
 
         public void WaitLoaded()
@@ -235,10 +240,7 @@ namespace Tests
             m_timer.Dispose();
         }
     }
-}
 
-namespace Tests
-{
     /// <summary>
     /// Puts a desktop opener first on the PATH that writes what it was asked to open into a file.
     /// </summary>
