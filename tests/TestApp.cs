@@ -11,6 +11,7 @@ using System.Threading;
 using System.Windows.Forms;
 using ADLibrary;
 using ADLockOut;
+using SystemLibrary;
 
 namespace Tests
 {
@@ -36,6 +37,15 @@ namespace Tests
             s_work.Add(() => { try { action(); } catch (Exception ex) { error = ex; } finally { done.Set(); } });
             done.Wait();
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
+        /// Whether the shared log holds the text yet; until its first line the file is not there.
+        /// </summary>
+        public static bool LogHolds(string text)
+        {
+            try { return File.ReadAllText(Logger.LogFilePath).Contains(text); }
+            catch (IOException) { return false; }
         }
 
         public static void PumpUntil(Func<bool> condition, int timeoutMs = 15000)
