@@ -302,7 +302,7 @@ namespace Tests
                 app.Answer(TestApp.Fill("Send", false, feedback));
                 app.Click(app.Item("toolStripLabelSearch"));
                 Assert.Equal("Feedback: ", app.Seen.Last());
-                Ui.PumpUntil(() => Ui.LogHolds("Feedback: " + feedback + Environment.NewLine + "Machine: " + Environment.MachineName), 5000);
+                Ui.PumpUntil(() => Ui.LogHolds("Feedback: " + feedback + Environment.NewLine + "Machine: " + Environment.MachineName));
             });
         }
 

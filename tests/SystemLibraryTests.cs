@@ -80,7 +80,7 @@ namespace Tests
             {
                 Assert.Contains("Machine: " + Environment.MachineName, InformationCenter.Instance.GetSystemInfo().ToString());
                 ThreadPool.QueueUserWorkItem(delegate { InformationCenter.Instance.AddFeedback(feedback); });
-                Ui.PumpUntil(() => Ui.LogHolds("[Feedback] Feedback: " + feedback), 3000);
+                Ui.PumpUntil(() => Ui.LogHolds("[Feedback] Feedback: " + feedback));
             });
         }
     }
