@@ -316,6 +316,17 @@ namespace Tests
                 Ui.PumpUntil(() => app.Form.IsDisposed);
                 Assert.Null(app.Field<ADObjectCollection>("m_SearchResults"));
             });
+
+            // Closing while a load holds the lock and waits for the UI thread to add its rows.
+            WithApp(app =>
+            {
+                ADObjectCollection shown = app.Field<ADObjectCollection>("m_SearchResults");
+                app.Item("ToolStripLabelClearCache").PerformClick();
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => app.Field<ADObjectCollection>("m_SearchResults") != null && app.Field<ADObjectCollection>("m_SearchResults") != shown, 15000));
+                app.Field<ToolStripItem>("exitToolStripMenuItem").PerformClick();
+                Ui.PumpUntil(() => app.Form.IsDisposed);
+                Assert.Null(app.Field<ADObjectCollection>("m_SearchResults"));
+            });
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Tests
             Exception error = null;
             ManualResetEventSlim done = new ManualResetEventSlim();
             s_work.Add(() => { try { action(); } catch (Exception ex) { error = ex; } finally { done.Set(); } });
-            done.Wait();
+            if (!done.Wait(60000)) throw new TimeoutException("The UI thread did not finish in time.");
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 

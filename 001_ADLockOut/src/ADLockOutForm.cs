@@ -1888,8 +1888,14 @@ namespace ADLockOut
                 {
                     ProcessDataFromADDelegate ProcessDataFromADDelegate = new ProcessDataFromADDelegate(ProcessDataFromAD);
                     // The -1 argument makes the worker dispose the pending search result and
-                    // return. EndInvoke waits for it before the form closes.
+                    // return. EndInvoke waits for it before the form closes. A load still running
+                    // holds m_locker while it waits for this thread to add its rows, so the rows
+                    // are added meanwhile.
                     IAsyncResult ar = ProcessDataFromADDelegate.BeginInvoke(-1, null, null);
+                    while (!ar.AsyncWaitHandle.WaitOne(10))
+                    {
+                        Application.DoEvents();
+                    }
                     ProcessDataFromADDelegate.EndInvoke(ar);
                 }
                 catch (Exception ex)
