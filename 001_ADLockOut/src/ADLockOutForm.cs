@@ -898,8 +898,8 @@ namespace ADLockOut
                                     m_SearchResults = m_ADManager.GetADObjects(ADLibrary.ADObjectsType.AD_Users,
                                                         "(|(userAccountControl:1.2.840.113556.1.4.803:=2)" +
                                                          "(LockoutTime>=1)" + // locked
-                                                         "(&(!accountExpires=0)" + // expired)
-                                                         "(!accountExpires=9223372036854775807)" + // expired)
+                                                         "(&(!(accountExpires=0))" + // expired)
+                                                         "(!(accountExpires=9223372036854775807))" + // expired)
                                                          "(accountExpires<=" + DateTime.Now.ToFileTime() + ")" + // expired)
                                                     "))",
                                                     "&");
@@ -942,8 +942,8 @@ namespace ADLockOut
                                 {
                                     m_SearchResults = m_ADManager.GetADObjects(ADLibrary.ADObjectsType.AD_Users,
                                                                                "(&" +
-                                                                               "(!accountExpires=0)" +
-                                                                               "(!accountExpires=9223372036854775807)" +
+                                                                               "(!(accountExpires=0))" +
+                                                                               "(!(accountExpires=9223372036854775807))" +
                                                                                "(accountExpires<=" + DateTime.Now.ToFileTime() + ")" +
                                                                                ")",
                                                                                "&");

@@ -6,8 +6,8 @@ namespace System.DirectoryServices
 {
     /// <summary>
     /// &amp;, |, !, =, =* (present), &gt;=, &lt;= (numeric where both sides are numbers), the
-    /// bitwise-AND rule attr:1.2.840.113556.1.4.803:=N, and AD's short form (!attr=value). An absent
-    /// attribute matches no item.
+    /// bitwise-AND rule attr:1.2.840.113556.1.4.803:=N. As in RFC 4515, ! takes a filter in
+    /// parentheses. An absent attribute matches no item.
     /// </summary>
     internal static class LdapFilter
     {
@@ -60,7 +60,7 @@ namespace System.DirectoryServices
             else if (kind == '!')
             {
                 pos++;
-                Func<LdifEntry, bool> inner = pos < s.Length && s[pos] == '(' ? ParseFilter(s, ref pos) : ParseItem(s, ref pos);
+                Func<LdifEntry, bool> inner = ParseFilter(s, ref pos);
                 result = e => !inner(e);
             }
             else
