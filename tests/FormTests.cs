@@ -43,6 +43,7 @@ namespace Tests
                 Assert.Equal("Domain: example.com", app.Item("toolStripLabelDC").Text);
                 Assert.Equal(Inactive, app.Accounts);
                 Assert.Equal("7 Accounts were found", app.Status);
+                Assert.Equal(new[] { "expired", "unexpire" }, new[] { app.Row("tnguyen").Cells["AccountStatus"].Value, app.Row("tnguyen").Cells["AccountAction"].Value });
             });
         }
 
@@ -108,13 +109,19 @@ namespace Tests
                 app.Click(app.Item("toolStripLabelDisabled"));
                 Assert.Equal(new[] { "bwilson", "kpatel", "ewhite" }, app.Checked);
                 app.Click(app.Item("toolStripLabelExpired"));
-                Assert.Empty(app.Checked);
-                Assert.False(unlock.Enabled);
+                Assert.Equal(new[] { "tnguyen", "fmartin" }, app.Checked);
+                app.Click(app.Item("toolStripLabelNone"));
 
                 app.ClickCell("tnguyen", "Account");
                 Assert.Equal(new[] { "tnguyen" }, app.Checked);
                 Assert.True(unlock.Enabled);
                 app.ClickCell("tnguyen", "Account");
+                Assert.Empty(app.Checked);
+                Assert.False(unlock.Enabled);
+
+                Show(app, 3);
+                app.Click(app.Item("toolStripLabelAll"));
+                app.Click(app.Item("toolStripLabelExpired"));
                 Assert.Empty(app.Checked);
                 Assert.False(unlock.Enabled);
             });
@@ -190,14 +197,14 @@ namespace Tests
                 app.Answer(TestApp.Click("Yes"), TestApp.Click("OK"));
                 app.Click(app.Item("toolStripLabelEnable"));
                 Assert.Equal("Enable accounts: There are 4 accounts selected. Proceed with enable?", app.Seen[app.Seen.Count - 2]);
-                Assert.Equal("Accounts processed: 2 accounts were enabled", app.Seen.Last());
+                Assert.Equal("Accounts processed: 4 accounts were enabled", app.Seen.Last());
                 Assert.Equal("512", SampleDirectory.Read("ewhite", "userAccountControl"));
 
                 Show(app, 1);
                 app.Click(app.Item("toolStripLabelAll"));
                 app.Answer(TestApp.Click("Yes"), TestApp.Click("OK"));
                 app.Click(app.Item("toolStripLabelDisable"));
-                Assert.Equal("Accounts processed: 13 accounts were disabled", app.Seen.Last());
+                Assert.Equal("Accounts processed: 11 accounts were disabled", app.Seen.Last());
                 Assert.Equal("514", SampleDirectory.Read("kpatel", "userAccountControl"));
                 Assert.Equal("66050", SampleDirectory.Read("svc-backup", "userAccountControl"));
 

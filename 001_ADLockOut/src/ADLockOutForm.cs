@@ -185,9 +185,10 @@ namespace ADLockOut
                 long lFlags = Convert.ToInt64(deUser.Properties["userAccountControl"].Value);
                 long MSDS_lFlags = Convert.ToInt64(deUser.Properties["msds-user-account-control-computed"].Value);
 
-                // The code treats bit 0x0002 of userAccountControl as disabled. It treats bit
-                // 0x00800000 as expired, whether that bit is set in the stored attribute or in the
-                // computed one.
+                // The code treats bit 0x0002 of userAccountControl as disabled. Bit 0x00800000, set
+                // in the stored attribute or in the computed one, means the password has expired;
+                // the account itself has expired once its accountExpires date has passed. Both read
+                // as expired.
                 if(0x0002 == (lFlags & 0x0002))
                 {
                     AccountStatus = "disabled";
@@ -201,7 +202,8 @@ namespace ADLockOut
 
                 // Check if account is expired:
                 if ( 0x00800000 == (lFlags & 0x00800000)
-                 ||  0x00800000 == (MSDS_lFlags & 0x00800000))
+                 ||  0x00800000 == (MSDS_lFlags & 0x00800000)
+                 ||  ADLibrary.ADManager.IsAccountExpired(deUser))
                 {
                     AccountStatus = AccountStatus == "" ? "expired" : (AccountStatus + ", expired");
                 }
@@ -283,7 +285,8 @@ namespace ADLockOut
 
                 // Check if account is expired:
                 if (0x00800000 == (lFlags & 0x00800000)
-                 || 0x00800000 == (MSDS_lFlags & 0x00800000))
+                 || 0x00800000 == (MSDS_lFlags & 0x00800000)
+                 || ADLibrary.ADManager.IsAccountExpired(deUser))
                 {
                     AccountAction = AccountAction == "" ? "unexpire" : AccountAction;
                 }

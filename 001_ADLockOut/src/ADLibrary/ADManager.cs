@@ -82,6 +82,15 @@ namespace ADLibrary
         }
 
         /// <summary>
+        /// The account's expiry date has passed; accountExpires 0 and Int64.MaxValue mean never.
+        /// </summary>
+        public static bool IsAccountExpired(DirectoryEntry user)
+        {
+            long accountExpires = ToInt64(user.Properties["accountExpires"].Value);
+            return accountExpires != 0 && accountExpires != Int64.MaxValue && accountExpires <= DateTime.Now.ToFileTime();
+        }
+
+        /// <summary>
         /// The lockout time as local date and time, "" when the account is not locked.
         /// </summary>
         public static string GetAccountLockoutTime(DirectoryEntry user)
