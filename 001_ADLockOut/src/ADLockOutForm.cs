@@ -708,9 +708,6 @@ namespace ADLockOut
                 Cursor.Current = Cursors.WaitCursor;
                 gridView.SuspendLayout();
 
-                // The grid scrolls back to the top before rows are checked.
-                gridView.FirstDisplayedScrollingRowIndex = 0;
-
                 m_checks = 0;
 
                 for (Int32 i = 0; i < gridView.Rows.Count; i++)
@@ -734,6 +731,10 @@ namespace ADLockOut
                         }
                     }
                 }
+
+                // The grid scrolls back to the top once every row is visible again, as a hidden
+                // row cannot be the first one shown.
+                gridView.FirstDisplayedScrollingRowIndex = 0;
 
                 // The action links stay enabled only while at least one row matched.
                 enableActions(m_checks > 0);
