@@ -447,7 +447,7 @@ namespace ADLockOut
                 // Only the AccountAction and PasswordAction link columns act. The link cell's
                 // text, such as "enable" or "reset", selects the branch below. Each inner failure
                 // is rewrapped and then shown by the outer catch.
-                if (e.ColumnIndex <= dataGridView.Columns.Count
+                if (e.ColumnIndex >= 0 && e.ColumnIndex < dataGridView.Columns.Count
                  && dataGridView.Columns[e.ColumnIndex].CellType == typeof(DataGridViewLinkCell)
                  && e.RowIndex >= 0
                  && e.RowIndex < dataGridView.Rows.Count)
