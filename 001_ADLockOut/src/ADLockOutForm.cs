@@ -446,8 +446,10 @@ namespace ADLockOut
             {
                 // Only the AccountAction and PasswordAction link columns act. The link cell's
                 // text, such as "enable" or "reset", selects the branch below. Each inner failure
-                // is rewrapped and then shown by the outer catch.
+                // is rewrapped and then shown by the outer catch. While a load still adds rows
+                // (reloadData has disabled the tool strips) the links do nothing.
                 if (e.ColumnIndex >= 0 && e.ColumnIndex < dataGridView.Columns.Count
+                 && toolStrip1.Enabled
                  && dataGridView.Columns[e.ColumnIndex].CellType == typeof(DataGridViewLinkCell)
                  && e.RowIndex >= 0
                  && e.RowIndex < dataGridView.Rows.Count)
