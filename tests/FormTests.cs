@@ -196,15 +196,15 @@ namespace Tests
                 app.Click(app.Item("toolStripLabelAll"));
                 app.Answer(TestApp.Click("Yes"), TestApp.Click("OK"));
                 app.Click(app.Item("toolStripLabelEnable"));
-                Assert.Equal("Enable accounts: There are 4 accounts selected. Proceed with enable?", app.Seen[app.Seen.Count - 2]);
-                Assert.Equal("Accounts processed: 4 accounts were enabled", app.Seen.Last());
+                Assert.Equal("Enable accounts: There are 5 accounts selected. Proceed with enable?", app.Seen[app.Seen.Count - 2]);
+                Assert.Equal("Accounts processed: 5 accounts were enabled", app.Seen.Last());
                 Assert.Equal("512", SampleDirectory.Read("ewhite", "userAccountControl"));
 
                 Show(app, 1);
                 app.Click(app.Item("toolStripLabelAll"));
                 app.Answer(TestApp.Click("Yes"), TestApp.Click("OK"));
                 app.Click(app.Item("toolStripLabelDisable"));
-                Assert.Equal("Accounts processed: 11 accounts were disabled", app.Seen.Last());
+                Assert.Equal("Accounts processed: 12 accounts were disabled", app.Seen.Last());
                 Assert.Equal("514", SampleDirectory.Read("kpatel", "userAccountControl"));
                 Assert.Equal("66050", SampleDirectory.Read("svc-backup", "userAccountControl"));
 

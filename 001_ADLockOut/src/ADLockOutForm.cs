@@ -1395,6 +1395,7 @@ namespace ADLockOut
             // the inactive and disabled lists. For example, disabling an account loaded under
             // "All" gives that same GridRowInfo object a third reference from the UAS_DISABLED
             // table. If the account is not in the UAS_ALL table, isRemove false changes nothing.
+            // A state list keeps an account that still has its state.
             foreach (SELECTED_ACCOUNTS_TYPE key in m_loadedAccounts.Keys)
             {
                 if (!m_loadedAccounts.ContainsKey(key))
@@ -1452,9 +1453,12 @@ namespace ADLockOut
                 }
                 else if (isRemove)
                 {
-                    // Enable, unlock and unexpire pass isRemove true, because the account is
-                    // expected to leave the locked, disabled, expired and inactive lists.
-                    if (acclist.Contains(id))
+                    // Enable, unlock and unexpire pass isRemove true. The account leaves a state
+                    // list only when it no longer has that state, and the inactive list once it is
+                    // active, so an unlocked account that is still disabled stays disabled.
+                    string status = GetAccountStatus(deUser);
+                    if (acclist.Contains(id)
+                     && (key == SELECTED_ACCOUNTS_TYPE.UAS_INACTIVE ? status == "active" : !status.Contains(GetAccountStatusString(key))))
                     {
                         acclist.Remove(id);
                     }
