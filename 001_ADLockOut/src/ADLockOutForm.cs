@@ -1396,6 +1396,7 @@ namespace ADLockOut
             // "All" gives that same GridRowInfo object a third reference from the UAS_DISABLED
             // table. If the account is not in the UAS_ALL table, isRemove false changes nothing.
             // A state list keeps an account that still has its state.
+            string status = GetAccountStatus(deUser);
             foreach (SELECTED_ACCOUNTS_TYPE key in m_loadedAccounts.Keys)
             {
                 if (!m_loadedAccounts.ContainsKey(key))
@@ -1456,7 +1457,6 @@ namespace ADLockOut
                     // Enable, unlock and unexpire pass isRemove true. The account leaves a state
                     // list only when it no longer has that state, and the inactive list once it is
                     // active, so an unlocked account that is still disabled stays disabled.
-                    string status = GetAccountStatus(deUser);
                     if (acclist.Contains(id)
                      && (key == SELECTED_ACCOUNTS_TYPE.UAS_INACTIVE ? status == "active" : !status.Contains(GetAccountStatusString(key))))
                     {
