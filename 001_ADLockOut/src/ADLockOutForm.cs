@@ -391,9 +391,6 @@ namespace ADLockOut
                     "Have collected all account fields. Add them into the grid..."
                     );
 
-                // Add new row into the grid.
-                AddRowToGridDelegate AddRowToGridDelegate = new AddRowToGridDelegate(AddRowToGrid);
-
                 // Action and status are computed before caching, so the cache holds the same text
                 // the grid shows.
                 rowInfo.sAccountAction = GetAccountAction(rowInfo.deUser);
@@ -412,7 +409,7 @@ namespace ADLockOut
 
                 // Invoke blocks this worker until the UI thread has added the row, so rows appear
                 // in the same order they are read.
-                Invoke(AddRowToGridDelegate, rowInfo);
+                Invoke(new AddRowToGridDelegate(AddRowToGrid), rowInfo);
 
                 var t = m_timer.Elapsed;
 
@@ -811,8 +808,7 @@ namespace ADLockOut
                 }
                 else
                 {
-                    AddRowToGridDelegate AddRowToGridDelegate = new AddRowToGridDelegate(AddRowToGrid);
-                    Invoke(AddRowToGridDelegate, rowInfo);
+                    Invoke(new AddRowToGridDelegate(AddRowToGrid), rowInfo);
                 }
             }
             catch (Exception ex)
@@ -978,8 +974,7 @@ namespace ADLockOut
                                     // changes on every cache load.
                                     gridrow.progressValue = idx++;
 
-                                    AddRowToGridDelegate AddRowToGridDelegate = new AddRowToGridDelegate(AddRowToGrid);
-                                    Invoke(AddRowToGridDelegate, gridrow);
+                                    Invoke(new AddRowToGridDelegate(AddRowToGrid), gridrow);
                                 }
                             }
                             m_logger.WriteToLog(LogLevel.LOGLEVEL_DEBUG, "Have finished the data loading from the cache...");
@@ -1004,10 +999,9 @@ namespace ADLockOut
                     }
 
                     // Update progress bar and status lable
-                    ProcessDataFromADDelegate ProcessDataFromADDelegate = new ProcessDataFromADDelegate(ProcessDataFromAD);
                     // The 0 is ignored because the UI branch does not read its argument. Until
                     // this call runs, the action panels disabled by reloadData stay disabled.
-                    Invoke(ProcessDataFromADDelegate, 0);
+                    Invoke(new ProcessDataFromADDelegate(ProcessDataFromAD), 0);
                 }
             }
             catch (Exception ex)
@@ -1052,9 +1046,8 @@ namespace ADLockOut
 
                     enableActionsPanels(false);
 
-                    ProcessDataFromADDelegate ProcessDataFromADDelegate = new ProcessDataFromADDelegate(ProcessDataFromAD);
                     // The combo index is read now, so a later change does not alter this run.
-                    ProcessDataFromADDelegate.BeginInvoke(toolStripShowComboBox.SelectedIndex, null, null);
+                    new ProcessDataFromADDelegate(ProcessDataFromAD).BeginInvoke(toolStripShowComboBox.SelectedIndex, null, null);
                 }
                 catch (Exception ex)
                 {
@@ -1700,8 +1693,7 @@ namespace ADLockOut
                             }
                         }
 
-                        SearchDelegate SearchDelegate = new SearchDelegate(SearchAccounts);
-                        Invoke(SearchDelegate, i, show);
+                        Invoke(new SearchDelegate(SearchAccounts), i, show);
                     }
                 }
             }
@@ -1726,9 +1718,8 @@ namespace ADLockOut
 
                 toolStripStatusLabel1.Text = "Looking for the accounts...";
 
-                SearchDelegate SearchDelegate = new SearchDelegate(SearchAccounts);
                 // The 0 and false arguments are not read on the worker path.
-                SearchDelegate.BeginInvoke(0, false, null, null);
+                new SearchDelegate(SearchAccounts).BeginInvoke(0, false, null, null);
             }
         }
         /// <summary>
@@ -1896,17 +1887,17 @@ namespace ADLockOut
             {
                 try
                 {
-                    ProcessDataFromADDelegate ProcessDataFromADDelegate = new ProcessDataFromADDelegate(ProcessDataFromAD);
+                    ProcessDataFromADDelegate processDataFromAD = new ProcessDataFromADDelegate(ProcessDataFromAD);
                     // The -1 argument makes the worker dispose the pending search result and
                     // return. EndInvoke waits for it before the form closes. A load still running
                     // holds m_locker while it waits for this thread to add its rows, so the rows
                     // are added meanwhile.
-                    IAsyncResult ar = ProcessDataFromADDelegate.BeginInvoke(-1, null, null);
+                    IAsyncResult ar = processDataFromAD.BeginInvoke(-1, null, null);
                     while (!ar.AsyncWaitHandle.WaitOne(10))
                     {
                         Application.DoEvents();
                     }
-                    ProcessDataFromADDelegate.EndInvoke(ar);
+                    processDataFromAD.EndInvoke(ar);
                 }
                 catch (Exception ex)
                 {
