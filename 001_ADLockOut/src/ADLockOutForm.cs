@@ -88,7 +88,7 @@ namespace ADLockOut
         private Hashtable m_loadedAccounts = new Hashtable();
 
         // Accounts that were loaded from an AD.
-        private Boolean[] m_isLoadedFromAD = new Boolean[5];
+        private Boolean[] m_isLoadedFromAD = new Boolean[(int)SELECTED_ACCOUNTS_TYPE.UAS_MAX];
 
         // Selected row count.
         private Int32 m_checks = 0;
@@ -189,7 +189,7 @@ namespace ADLockOut
                 // in the stored attribute or in the computed one, means the password has expired;
                 // the account itself has expired once its accountExpires date has passed. Both read
                 // as expired.
-                if(0x0002 == (lFlags & 0x0002))
+                if(ADLibrary.ADManager.ADS_UF_ACCOUNTDISABLE == (lFlags & ADLibrary.ADManager.ADS_UF_ACCOUNTDISABLE))
                 {
                     AccountStatus = "disabled";
                 }
@@ -272,7 +272,7 @@ namespace ADLockOut
                 long lFlags = Convert.ToInt64(deUser.Properties["userAccountControl"].Value);
                 long MSDS_lFlags = Convert.ToInt64(deUser.Properties["msds-user-account-control-computed"].Value);
                 
-                if (0x0002 == (lFlags & 0x0002))
+                if (ADLibrary.ADManager.ADS_UF_ACCOUNTDISABLE == (lFlags & ADLibrary.ADManager.ADS_UF_ACCOUNTDISABLE))
                 {
                     AccountAction = "enable";
                 }
@@ -1946,7 +1946,7 @@ namespace ADLockOut
         {
             // The five slots match the five cached types. The tables themselves are kept, and the
             // next load overwrites their entries by Guid.
-            for (int i=0; i< 5; i++)
+            for (int i=0; i< m_isLoadedFromAD.Length; i++)
             {
                 m_isLoadedFromAD[i] = false;
             }

@@ -13,7 +13,7 @@ namespace ADLibrary
         /// <summary>
         /// userAccountControl: the account is disabled.
         /// </summary>
-        private const int ADS_UF_ACCOUNTDISABLE = 0x0002;
+        public const int ADS_UF_ACCOUNTDISABLE = 0x0002;
 
         private static Logger m_logger = new Logger("ADManager");
         private DirectoryEntry m_root;
