@@ -176,7 +176,7 @@ namespace ADLockOut
             // expired account gives "disabled, locked, expired". "active" is returned only when
             // none apply, and "" only when reading the flags throws. CheckRowsByStatus and the
             // bulk actions match on substrings of this text.
-            string AccountStatus = "";
+            string accountStatus = "";
 
             try
             {
@@ -191,13 +191,13 @@ namespace ADLockOut
                 // as expired.
                 if(ADLibrary.ADManager.ADS_UF_ACCOUNTDISABLE == (lFlags & ADLibrary.ADManager.ADS_UF_ACCOUNTDISABLE))
                 {
-                    AccountStatus = "disabled";
+                    accountStatus = "disabled";
                 }
 
                 // Check if account is locked:
                 if (ADLibrary.ADManager.IsAccountLocked(deUser))
                 {
-                    AccountStatus = AccountStatus == "" ? "locked" : (AccountStatus + ", locked");
+                    accountStatus = accountStatus == "" ? "locked" : (accountStatus + ", locked");
                 }
 
                 // Check if account is expired:
@@ -205,12 +205,12 @@ namespace ADLockOut
                  ||  0x00800000 == (MSDS_lFlags & 0x00800000)
                  ||  ADLibrary.ADManager.IsAccountExpired(deUser))
                 {
-                    AccountStatus = AccountStatus == "" ? "expired" : (AccountStatus + ", expired");
+                    accountStatus = accountStatus == "" ? "expired" : (accountStatus + ", expired");
                 }
 
-                if("" == AccountStatus)
+                if("" == accountStatus)
                 {
-                    AccountStatus = "active";
+                    accountStatus = "active";
                 }
             }
             catch (Exception ex)
@@ -220,7 +220,7 @@ namespace ADLockOut
                     ex);
             }
 
-            return AccountStatus;
+            return accountStatus;
         }
 
         /// <summary>
@@ -265,7 +265,7 @@ namespace ADLockOut
             // locked, else "unexpire" if expired, else "disable". A disabled and locked account
             // gives "enable". A locked and expired account gives "unlock". If reading the flags
             // throws, the result is "", which matches no branch of the cell-click handler.
-            string AccountAction = "";
+            string accountAction = "";
 
             try
             {
@@ -274,13 +274,13 @@ namespace ADLockOut
                 
                 if (ADLibrary.ADManager.ADS_UF_ACCOUNTDISABLE == (lFlags & ADLibrary.ADManager.ADS_UF_ACCOUNTDISABLE))
                 {
-                    AccountAction = "enable";
+                    accountAction = "enable";
                 }
 
                 // Check if account is locked:
                 if (ADLibrary.ADManager.IsAccountLocked(deUser))
                 {
-                    AccountAction = AccountAction == "" ? "unlock" : AccountAction;
+                    accountAction = accountAction == "" ? "unlock" : accountAction;
                 }
 
                 // Check if account is expired:
@@ -288,12 +288,12 @@ namespace ADLockOut
                  || 0x00800000 == (MSDS_lFlags & 0x00800000)
                  || ADLibrary.ADManager.IsAccountExpired(deUser))
                 {
-                    AccountAction = AccountAction == "" ? "unexpire" : AccountAction;
+                    accountAction = accountAction == "" ? "unexpire" : accountAction;
                 }
 
-                if ("" == AccountAction)
+                if ("" == accountAction)
                 {
-                    AccountAction = "disable";
+                    accountAction = "disable";
                 }
             }
             catch (Exception ex)
@@ -303,7 +303,7 @@ namespace ADLockOut
                     ex);
             }
 
-            return AccountAction;
+            return accountAction;
         }
 
         /// <summary>
