@@ -1418,7 +1418,7 @@ namespace ADLockOut
                             return;
                         }
 
-                        Hashtable acclist_inactive;
+                        Hashtable acclist_state;
 
                         // refresh the values.
                         gi.sLockOutTime = ADLibrary.ADManager.GetAccountLockoutTime(deUser);
@@ -1428,19 +1428,19 @@ namespace ADLockOut
                         // update others enabled state.
                         if (!isRemove)
                         {
-                            acclist_inactive = (Hashtable)m_loadedAccounts[SELECTED_ACCOUNTS_TYPE.UAS_INACTIVE];
-                            if (!acclist_inactive.Contains(id))
+                            acclist_state = (Hashtable)m_loadedAccounts[SELECTED_ACCOUNTS_TYPE.UAS_INACTIVE];
+                            if (!acclist_state.Contains(id))
                             {
                                 // The UAS_ALL entry is shared by reference, not copied. A later
                                 // refresh of the UAS_ALL entry therefore shows up in these lists
                                 // too.
-                                acclist_inactive[id] = gi;
+                                acclist_state[id] = gi;
                             }
 
-                            acclist_inactive = (Hashtable)m_loadedAccounts[SELECTED_ACCOUNTS_TYPE.UAS_DISABLED];
-                            if (!acclist_inactive.Contains(id))
+                            acclist_state = (Hashtable)m_loadedAccounts[SELECTED_ACCOUNTS_TYPE.UAS_DISABLED];
+                            if (!acclist_state.Contains(id))
                             {
-                                acclist_inactive[id] = gi;
+                                acclist_state[id] = gi;
                             }
                         }
                     }
