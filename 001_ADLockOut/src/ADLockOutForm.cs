@@ -1423,7 +1423,7 @@ namespace ADLockOut
                         // refresh the values.
                         gi.sLockOutTime = ADLibrary.ADManager.GetAccountLockoutTime(deUser);
                         gi.sAccountAction = GetAccountAction(deUser);
-                        gi.sAccountStatus = GetAccountStatus(deUser);
+                        gi.sAccountStatus = status;
 
                         // update others enabled state.
                         if (!isRemove)
